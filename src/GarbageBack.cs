@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class GarbageBack : MonoBehaviour {
+
+    GarbegeDropping g;
+
+    GameObject hand;
+
+	void Start ()
+    {
+        g = GameObject.Find("StoneCorner2/point").GetComponent<GarbegeDropping>();
+        hand = GameObject.Find("StoneCorner2/GarbageDropper/Dropper/hand");
+
+    }
+
+    void OnTriggerEnter(Collider hit)
+    {
+        // Only the dropper's hand clears the throw.
+        if (hit.gameObject == hand)
+        {
+            g.throwOut = false;
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Pressure pad that sinks when the player steps on it, pushes the player up and turns a gear one
+/// step per press.
+/// </summary>
+public class Pump : MonoBehaviour
+{
+	public GameObject Gear;
+	public Transform ReachPos;
+	public Transform BackPos;
+	public Transform ButtonDownPos;
+	GameObject player;
+	int count;
+	float fra=0.1f;
+	bool isCall;
+	Quaternion tmp;
+	bool isOnTop;
+	Vector3 StartPos;
+
+	void Start()
+	{
+		StartPos=transform.position;
+		player=GameObject.FindGameObjectWithTag("Player");
+	}
+
+	void Update()
+	{
+		isCall=false;
+
+		// Each press turns the gear 0.1 more of the way from BackPos to ReachPos; after 11 presses
+		// count resets and the gear swings back.
+		if(count>10)
+		{
+			count=0;
+			tmp=BackPos.rotation;
+		}
+		else
+			tmp=Quaternion.Lerp(BackPos.transform.rotation,ReachPos.transform.rotation,fra*count);
+		
+		Gear.transform.rotation=Quaternion.Lerp(Gear.transform.rotation,tmp,fra);
+
+		// JumpOn is started again every frame while isOnTop holds, until the first run clears it
+		// after 0.2 seconds.
+		if(isOnTop)
+			StartCoroutine(JumpOn());
+	}
+
+	IEnumerator JumpOn()
+	{
+		transform.position=Vector3.MoveTowards(transform.position,ButtonDownPos.position,1);
+
+		Vector3 tmpPos=transform.position;
+		// Only the height of the pad is kept, so the player is pushed straight up by 0.7 times
+		// that height.
+		tmpPos.x=0;
+		tmpPos.z=0;
+		player.transform.position+=tmpPos*0.7f;
+
+		yield return StartCoroutine(waiting(0.2f));
+		transform.position=Vector3.MoveTowards(transform.position,StartPos,1);
+		isOnTop=false;
+
+		yield return null;
+	}
+
+	IEnumerator waiting(float s)
+	{
+		yield return new WaitForSeconds(s);
+	}
+
+	void OnTriggerEnter(Collider hit)
+	{
+		if(hit.tag=="Player")
+		{
+			if(isCall)
+				return;
+			
+			isCall=true;
+			count+=1;
+			isOnTop=true;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Sends the platform to floor 2 when the player touches this trigger.
+/// </summary>
+public class SimpleElevator_F2 : MonoBehaviour 
+{
+    SimpleElevator2F main;
+	// Use this for initialization
+	void Start () 
+    {
+        // Requires an object named TrapFloor holding a SimpleElevator2F in the scene.
+        GameObject mainVar = GameObject.Find("TrapFloor");
+        main = mainVar.GetComponent<SimpleElevator2F>();
+	}
+
+    void OnTriggerEnter(Collider hit)
+    {
+        if (hit.tag == "Player")
+        {
+            main.floor = 2;
+            main.isMoving = true;
+        }
+
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Sends the platform to floor 0 when the player touches this trigger.
+/// </summary>
+public class SimpleElevator_Water : MonoBehaviour 
+{
+    SimpleElevator2F main;
+	// Use this for initialization
+	void Start () 
+    {
+        // Requires an object named TrapFloor holding a SimpleElevator2F in the scene, or main
+        // stays unusable.
+        GameObject mainVar = GameObject.Find("TrapFloor");
+        main = mainVar.GetComponent<SimpleElevator2F>();
+	}
+
+    void OnTriggerEnter(Collider hit)
+    {
+        if (hit.tag == "Player")
+        {
+            main.floor = 0;
+            main.isMoving = true;
+        }
+       
+    }
+}
