@@ -38,8 +38,8 @@ public class AITest_Animation : MonoBehaviour {
 	private Vector3 direction;
 	private Collider col;
 	private bool Jump = false;
-    private HashIDTest hash;
-    private AnimatorSetup1 animSetup;
+    private HashIDs hash;
+    private AnimatorSetup animSetup;
 
 	// Use this for initialization
 
@@ -50,8 +50,8 @@ public class AITest_Animation : MonoBehaviour {
 		rigi = GetComponent<Rigidbody>();
 		nav = GetComponent<NavMeshAgent>();
 		col = GetComponent<Collider>();
-		hash = GameObject.FindGameObjectWithTag("gameController").GetComponent<HashIDTest>();
-		animSetup = new AnimatorSetup1(anim,hash);
+		hash = GameObject.FindGameObjectWithTag("gameController").GetComponent<HashIDs>();
+		animSetup = new AnimatorSetup(anim,hash);
 		// Layer 1 gets full weight so its animation blends over the base layer.
 		anim.SetLayerWeight(1,1f);
 

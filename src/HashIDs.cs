@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-public class HashIDs {
+public class HashIDs : MonoBehaviour {
 
 	public int walkToRunState;
 	public int attackState;

@@ -1,8 +1,8 @@
 using UnityEngine;
 /// <summary>
-/// This version has the same distance bands, but the animator is driven through AnimatorSetup_v2
+/// This version has the same distance bands, but the animator is driven through AnimatorSetup
 /// using a speed value. Awake requires objects tagged "Player" and "gameController", the latter
-/// with HashIDs_v2.
+/// with HashIDs.
 /// </summary>
 public class Skeleton_v2 : MonoBehaviour
 {
@@ -62,16 +62,16 @@ public class Skeleton_v2 : MonoBehaviour
     private static Animator anim;
     private NavMeshAgent nav;
     private int wayPointIndex;
-    private HashIDs_v2 hash;
-    private AnimatorSetup_v2 animSetup;
+    private HashIDs hash;
+    private AnimatorSetup animSetup;
     private Transform IceMan;
 
     void Awake(){
         anim = GetComponent<Animator>();
         nav = GetComponent<NavMeshAgent>();
         player = GameObject.FindGameObjectWithTag("Player").transform;
-        hash = GameObject.FindGameObjectWithTag("gameController").GetComponent<HashIDs_v2>();
-        animSetup = new AnimatorSetup_v2(anim, hash);
+        hash = GameObject.FindGameObjectWithTag("gameController").GetComponent<HashIDs>();
+        animSetup = new AnimatorSetup(anim, hash);
         myself = this.gameObject;
         objForward = myself.transform.Find("Forward").gameObject;
         objRayLeft = myself.transform.Find("RayLeft").gameObject;

@@ -50,12 +50,12 @@ public class Skeleton_v3 : MonoBehaviour {
 	private int travelWayPointIndex = -1;
 	/// <summary>
 	/// Static, so every skeleton shares one Animator reference and the last one to run Awake wins
-	/// it. AnimatorSetup_v2 and the attack flag all drive that shared Animator.
+	/// it. AnimatorSetup and the attack flag all drive that shared Animator.
 	/// </summary>
 	private static Animator anim;
 	private NavMeshAgent nav;
-	private HashIDs_v2 hash;
-	private AnimatorSetup_v2 animSetup;
+	private HashIDs hash;
+	private AnimatorSetup animSetup;
 	private Transform IceMan;
 	private bool escape;
 	private float escapeTime;
@@ -72,8 +72,8 @@ public class Skeleton_v3 : MonoBehaviour {
 		IceMan = GameObject.FindGameObjectWithTag("IceMan").transform;
 		golem = IceMan.GetComponent<Golem_t01>();
 		rigi = GetComponent<Rigidbody>();
-		hash = GameObject.FindGameObjectWithTag("gameController").GetComponent<HashIDs_v2>();
-		animSetup = new AnimatorSetup_v2(anim,hash);
+		hash = GameObject.FindGameObjectWithTag("gameController").GetComponent<HashIDs>();
+		animSetup = new AnimatorSetup(anim,hash);
 		myself = transform.gameObject;
 		objForward = myself.transform.Find("Forward").gameObject;
 		objRayLeft = myself.transform.Find("RayLeft").gameObject;
