@@ -49,7 +49,7 @@ public class PlayerGUI: MonoBehaviour {
 
 		if(Motion == 1){
 			GUILayout.BeginArea(new Rect(Screen.width*(3f/7), Screen.height*0.5f, 300, 80));
-			if(isPress && GUILayout.Button(button, style)){
+			if(GUILayout.Button(button, style)){
 				isPress = true;
 			}
 			GUILayout.EndArea();

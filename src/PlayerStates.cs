@@ -136,6 +136,7 @@ public class PlayerStates : MonoBehaviour {
         {
             print("freeze");
             ridi.constraints = RigidbodyConstraints.FreezeAll; 
+            return;
         }
 
         if(FreezeState == 0)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Standard Assets third-person character: it only tells whether the character
-// stands on something, checked each fixed step with a short ray down from just above its feet.
+// stands on something, checked each fixed step with a short ray down from just above its feet that
+// passes over the character's own colliders.
 using UnityEngine;
 
 namespace UnityStandardAssets.Characters.ThirdPerson
@@ -11,7 +12,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 
         void FixedUpdate()
         {
-            m_IsGrounded = Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, m_GroundCheckDistance);
+            m_IsGrounded = Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, out _, m_GroundCheckDistance, transform);
         }
     }
 }

@@ -90,6 +90,8 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class =>
             components.FirstOrDefault(c => !c.destroyed && c is T) as T;
 
+        public T[] GetComponents<T>() where T : class => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+
         public T GetComponentInChildren<T>() where T : class
         {
             if (!activeInHierarchy) return null;

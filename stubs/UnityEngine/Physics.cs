@@ -163,7 +163,11 @@ namespace UnityEngine
         {
             if (!to.gameObject) return;
             object arg = trigger ? other : new Collision { gameObject = other.gameObject, collider = other };
-            foreach (MonoBehaviour m in to.gameObject.components.OfType<MonoBehaviour>().ToArray())
+            // The collider's object and the object of the body it belongs to both hear of it.
+            GameObject body = to.attachedRigidbody?.gameObject;
+            var scripts = to.gameObject.components.OfType<MonoBehaviour>();
+            if (body && body != to.gameObject) scripts = scripts.Concat(body.components.OfType<MonoBehaviour>());
+            foreach (MonoBehaviour m in scripts.ToArray())
                 m.Send((trigger ? "OnTrigger" : "OnCollision") + message, arg);
         }
 
@@ -181,7 +185,11 @@ namespace UnityEngine
             Raycast(start, end - start, out hitInfo, Vector3.Distance(start, end));
 
         /// <summary>The nearest box in front of the origin; a box the ray starts inside is not hit.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) =>
+            Raycast(origin, direction, out hitInfo, maxDistance, null);
+
+        /// <summary>As Raycast, passing over the colliders of the given object's hierarchy.</summary>
+        internal static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, Transform ignore)
         {
             hitInfo = default;
             Vector3 d = direction.normalized;
@@ -189,6 +197,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Colliders())
             {
+                if (ignore != null && c.transform.root == ignore.root) continue;
                 var (min, max) = c.Bounds;
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
                 if (!Slab(origin.x, d.x, min.x, max.x, ref near, ref far) || !Slab(origin.y, d.y, min.y, max.y, ref near, ref far)
