@@ -8,12 +8,6 @@ public class PlayerTests : SceneTest
 {
     static Rigidbody Body(GameObject go) => go.GetComponent<Rigidbody>();
 
-    static void MoveTo(GameObject go, Vector3 position)
-    {
-        go.transform.position = position;
-        Host.Step();
-    }
-
     // P1 and P2
     [Fact]
     public void DoorwayLoadsScene2AndTheNextSceneSpawnsThePlayer()

@@ -195,10 +195,12 @@ namespace UnityEngine
             return Normalized(q);
         }
 
+        /// <summary>The angle of the rotation from a to b, in degrees; exact near zero.</summary>
         public static float Angle(Quaternion a, Quaternion b)
         {
-            float d = Math.Min(Math.Abs(Dot(Normalized(a), Normalized(b))), 1f);
-            return (float)(2 * Math.Acos(d) * Mathf.Rad2Deg);
+            Quaternion d = Inverse(Normalized(a)) * Normalized(b);
+            double v = Math.Sqrt((double)d.x * d.x + (double)d.y * d.y + (double)d.z * d.z);
+            return (float)(2 * Math.Atan2(v, Math.Abs(d.w)) * Mathf.Rad2Deg);
         }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
