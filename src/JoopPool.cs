@@ -104,9 +104,9 @@ public class JoopPool : MonoBehaviour
 
                 pState.CamMoveBack();
                 
-                // The int overload excludes its upper bound, so with 20 lines the index ranges 0
-                // to 18 and the last line is never picked.
-                MainSpeakIndex = Random.Range(0, MainSpeak.Length - 1);
+                // The int overload excludes its upper bound, so Length lets every line be picked.
+                lastIndex = MainSpeakIndex;
+                MainSpeakIndex = Random.Range(0, MainSpeak.Length);
                 RanCheck(MainSpeakIndex);
             }
         }
@@ -115,10 +115,10 @@ public class JoopPool : MonoBehaviour
     void RanCheck(int m)//這段在做檢查一開始的index和結束的index有沒有一樣
     {
 
-        // lastIndex is never assigned and stays 0, so this only rerolls when index 0 is drawn.
+        // lastIndex holds the line just shown, so the same line is never drawn twice in a row.
         if (m == lastIndex)
         {
-            m = Random.Range(0, MainSpeak.Length - 1);
+            m = Random.Range(0, MainSpeak.Length);
             RanCheck(m);
         }
         else

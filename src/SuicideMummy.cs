@@ -208,7 +208,7 @@ public class SuicideMummy : MonoBehaviour
                     pState.TriggerState = 0;
                     if (wayPointIndex == wayPoint.Length-1){
                         MummyState = 4;
-                        UpsetSpeakIndex = Random.Range(0, UpsetSpeak.Length-1);
+                        UpsetSpeakIndex = Random.Range(0, UpsetSpeak.Length);
                     }
                 }
                 // State 4 is set just above at the last waypoint, so on the same arrival the mummy

@@ -69,8 +69,10 @@ public class ZeroRoomStatus : MonoBehaviour {
 		}
 	}
 	void OnTriggerEnter(Collider hit){
-		// MainSpeakIndex == 0 means only the first entry starts the monologue; once it has
-		// advanced, touching the trigger again does nothing here.
+		// MainSpeakIndex == 0 means only the first entry starts the monologue; once it is over, a
+		// later visit plays the short speak2 lines.
+		if(hit.tag == "Player" && MainSpeakIndex == MainSpeak.Length)
+			isSpeak = true;
 		if(hit.tag == "Player" && MainSpeakIndex == 0){
 			isSpeak =true;
 			// Freezing all position axes keeps the player in place while the camera looks at the
@@ -141,6 +143,7 @@ public class ZeroRoomStatus : MonoBehaviour {
 					talk = speak2[Speak2Index];
 					if(SpeakTime >= 3f){
 						Speak2Index++;
+						SpeakTime = 0;
 						talk = string.Empty;
 						if(Speak2Index == speak2.Length){
 							isSpeak = false;
