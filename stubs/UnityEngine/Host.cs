@@ -33,6 +33,7 @@ namespace UnityEngine
         /// <summary>Empties the world and starts a new scene of that name at time 0.</summary>
         public static void Reset(string sceneName = "Main", int seed = 0)
         {
+            FrameTime = 0.02f;
             foreach (GameObject go in objects.ToArray()) go.DestroyNow();
             objects.Clear();
             coroutines.Clear();
