@@ -105,7 +105,7 @@ namespace UnityEngine
         {
             Vector3 v = desiredVelocity;
             if (!enabled || v == Vector3.zero) return;
-            float step = Mathf.Clamp(speed * dt, 0, remainingDistance - stoppingDistance);
+            float step = Mathf.Clamp(speed * dt, 0, remainingDistance);
             transform.position += v.normalized * step;
             Vector3 flat = new Vector3(v.x, 0, v.z);
             if (flat != Vector3.zero) transform.rotation = Quaternion.LookRotation(flat);
