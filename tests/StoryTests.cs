@@ -474,6 +474,108 @@ public class StoryTests : SceneTest
         Assert.Equal(0, crazy.SpeakState);
     }
 
+    static (GameObject player, Church church) Church(int clues)
+    {
+        float y = 22.75f;
+        GameObject player = Player(new Vector3(263.23f, y, 304));
+        player.GetComponent<PlayerStates>().CluseCount = clues;
+        GameObject[] companions = Companions(new Vector3(260, y, 304), true);
+        Transform[] Path(string name, int count, System.Func<int, Vector3> at) =>
+            Enumerable.Range(0, count).Select(i => Make(name + i, at(i)).transform).ToArray();
+        GameObject Actor(string name, Vector3 at, bool voice = false)
+        {
+            GameObject actor = Make(name, at);
+            actor.AddComponent<Animator>();
+            if (voice) actor.AddComponent<AudioSource>();
+            return actor;
+        }
+        Church church = Box("ChurchGate", new Vector3(263.23f, y, 300), 3).AddComponent<Church>();
+        church.Doors = Actor("Doors", new Vector3(263, y, 309));
+        church.Bishop = Actor("Bishop", new Vector3(263, y, 306));
+        church.Master = Actor("Master", new Vector3(262.94f, y, 305.33f), true);
+        church.Priest1 = Actor("Priest1", new Vector3(264, y, 304.3f), true);
+        church.Priest2 = Actor("Priest2", new Vector3(263.5f, y, 304.3f), true);
+        church.Demon = Make("Demon", new Vector3(262.6f, 22, 314.95f));
+        church.DemonSpecialDark = Make("Darkness", new Vector3(0, -50, 0));
+        church.Sword = Make("Sword", new Vector3(263, y, 307));
+        church.Sword.SetActive(false);
+        church.StopWall = Make("StopWall", new Vector3(263, y, 287));
+        church.StopWall.SetActive(false);
+        church.RunPoint = Path("Run", 7, i => new Vector3(264 + i, y, 308));
+        church.MasterRunPoint = Path("MasterRun", 6, i => new Vector3(262 - i, y, 308));
+        church.BishopRunPoint = Path("BishopRun", 6, i => new Vector3(263 + i, y, 306));
+        church.JusticeRun = Path("JusticeRun", 4, i => new Vector3(258 + i, y, 300));
+        Host.Step();
+        MoveTo(player, new Vector3(263.23f, y, 300.5f));
+        return (player, church);
+    }
+
+    static readonly string[] Answers = { "(看起來像教堂)", "(感覺不太妙)", "迷宮", "回去了", "他說召喚時間到了，就...", "(怎麼又有種不祥的預感)",
+        "...哪裡得來的結論?", "這邏輯是發生什麼事?", "....已經不想解釋了((眼神死" };
+
+    /// <summary>Plays the scene, answering every button, and returns the captions in order and the answers given.</summary>
+    static (List<string> lines, List<string> answers) Ceremony(GameObject player, Church church, float seconds)
+    {
+        var lines = new List<string>();
+        var answers = new List<string>();
+        var shown = new HashSet<string>();
+        for (int i = 0; i < seconds / Host.FrameTime; i++)
+        {
+            Host.Step();
+            foreach (string c in Host.Captions.Where(c => c != "" && !shown.Contains(c))) lines.Add(c);
+            shown = new HashSet<string>(Host.Captions);
+            if (Host.Captions.Any(c => Answers.Contains(c)))
+            {
+                answers.Add(Host.Captions.First(c => Answers.Contains(c)));
+                PressReturn();
+            }
+        }
+        return (lines, answers);
+    }
+
+    // D15
+    [Fact]
+    public void ChurchCeremonySummonsTheDemonAndEndsInTheChase()
+    {
+        var (player, church) = Church(0);
+        PlayerStates states = player.GetComponent<PlayerStates>();
+        Assert.Equal(12, states.TriggerState);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, player.GetComponent<Rigidbody>().constraints);
+        var (lines, answers) = Ceremony(player, church, 240);
+        Assert.Contains("祭司們: RRRRRRRR惡魔!!", lines);
+        Assert.False(church.Priest1.activeInHierarchy || church.Priest2.activeInHierarchy);
+        Assert.Equal(new Vector3(263.23f, 22.75f, 301.2f), player.transform.position);
+        Assert.Equal(RigidbodyConstraints.FreezeRotation, player.GetComponent<Rigidbody>().constraints);
+
+        Assert.Equal(new[] { "(看起來像教堂)", "迷宮", "回去了", "他說召喚時間到了，就...", "...哪裡得來的結論?", "這邏輯是發生什麼事?" }, answers);
+        string[] story = { "主教: 怎麼沒有人?這樣祭祀無法開始啊", "進來!", "主教: 好了，祭祀儀式可以開始了，司儀", "主教: 偉大的彌諾陶洛斯啊!",
+            "司儀: 主教塊陶RRRRR!", "正哥: 為什麼連我們也被關在這裡?", "彌諾陶洛斯: 呃....各位", "咩喜: 你不是我的菜!走開!!",
+            "阿滷哈酥擄嘶嘶嘶嘶咖", "主教: 大膽彌諾陶洛斯!納命來!!!!!", "主教: 納命來!!!!!!", "正哥: 欸欸為什麼是砍我!?小白在那邊!" };
+        Assert.Equal(story, lines.Where(story.Contains).Distinct());
+        Assert.Equal(1, states.Clues[9]);
+        Assert.False(church.Master.activeInHierarchy || church.Demon.activeInHierarchy);
+        Assert.True(church.Sword.activeInHierarchy);
+        Assert.Null(GameObject.Find("Darkness(Clone)"));
+        Assert.Equal(4, church.Doors.GetComponent<Animator>().GetInteger("DoorState"));
+        Assert.False(church.StopWall.activeInHierarchy);
+
+        MoveTo(player, new Vector3(263, 22.75f, 287));
+        Assert.True(church.StopWall.activeInHierarchy);
+        Assert.Equal(0, states.TriggerState);
+        MoveTo(player, church.RunPoint[5].position + new Vector3(0, 0, -2));
+        Host.Step();
+        Assert.Contains("惡魔的同夥!滾開!", Host.Captions);
+        MoveTo(player, church.RunPoint[5].position + new Vector3(20, 0, -2));
+        Assert.DoesNotContain("惡魔的同夥!滾開!", Host.Captions);
+    }
+
+    [Fact]
+    public void ChurchOffersTheSecondAnswersAfterThreeClues()
+    {
+        var (player, church) = Church(3);
+        Assert.Equal(new[] { "(感覺不太妙)" }, Ceremony(player, church, 4).answers);
+    }
+
     // D16
     [Fact]
     public void PoolSideMummiesMoveAndTheCornerMummyLooksUp()
