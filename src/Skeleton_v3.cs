@@ -310,9 +310,9 @@ public class Skeleton_v3 : MonoBehaviour {
 	
 		Vector3 tempVec = new Vector3(0,0,0);
 		print (isRightObstacle+" "+isObstacle+" "+isLeftObstacle);
-	// hit holds the result of the last unbounded raycast. When that ray hits nothing, hit.collider
-	// is null.
-	if(hit.collider.gameObject != terrain){		
+	// hit holds the result of the last unbounded raycast; when that ray hits nothing, hit.collider
+	// is null and the avoidance is skipped.
+	if(hit.collider != null && hit.collider.gameObject != terrain){		
 		if(isObstacle || isLeftObstacle || isRightObstacle){
 			nav.Stop();
 			if(isObstacle){
