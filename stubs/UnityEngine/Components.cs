@@ -66,7 +66,6 @@ namespace UnityEngine
             ik[goal] = (value, ik.TryGetValue(goal, out var g) ? g.position : Vector3.zero);
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) =>
             ik[goal] = (ik.TryGetValue(goal, out var g) ? g.weight : 0, goalPosition);
-        public float GetIKPositionWeight(AvatarIKGoal goal) => ik.TryGetValue(goal, out var g) ? g.weight : 0;
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ik.TryGetValue(goal, out var g) ? g.position : Vector3.zero;
 
         internal override void CopyState()
@@ -133,10 +132,7 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Renderer : Component { }
 
     public class Light : Behaviour { }
 

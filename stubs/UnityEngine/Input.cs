@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Tab = 9, Return = 13, Escape = 27,
+        Tab = 9, Return = 13, Escape = 27,
         KeypadEnter = 271, F12 = 293
     }
 
@@ -22,7 +22,7 @@ namespace UnityEngine
 
         // Mouse buttons are kept beside the keys under negative codes.
         public static bool GetMouseButton(int button) => held.Contains((KeyCode)(-1 - button));
-        public static bool GetMouseButtonDown(int button) => GetKeyDown((KeyCode)(-1 - button));
+        internal static bool GetMouseButtonDown(int button) => GetKeyDown((KeyCode)(-1 - button));
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
 

@@ -66,9 +66,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -145,7 +142,7 @@ namespace UnityEngine
 
         internal GameObject CloneInto(Dictionary<Object, Object> map, Transform parent)
         {
-            var copy = new GameObject(name) { tag = tag, layer = layer, activeSelf = activeSelf };
+            var copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
             map[this] = copy;
             map[transform] = copy.transform;
             copy.transform.parent = parent;

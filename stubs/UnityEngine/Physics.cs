@@ -44,19 +44,15 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -85,13 +81,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.deltaTime;
             Freeze();
         }
 
@@ -162,7 +152,7 @@ namespace UnityEngine
         static void Deliver(Collider to, Collider other, bool trigger, string message)
         {
             if (!to.gameObject) return;
-            object arg = trigger ? other : new Collision { gameObject = other.gameObject, collider = other };
+            object arg = trigger ? other : new Collision { gameObject = other.gameObject };
             // The collider's object and the object of the body it belongs to both hear of it.
             GameObject body = to.attachedRigidbody?.gameObject;
             var scripts = to.gameObject.components.OfType<MonoBehaviour>();
@@ -204,7 +194,7 @@ namespace UnityEngine
                     || !Slab(origin.z, d.z, min.z, max.z, ref near, ref far) || near < 0 || near > best) continue;
                 best = near;
                 found = true;
-                hitInfo = new RaycastHit { collider = c, point = origin + d * near, distance = near };
+                hitInfo = new RaycastHit { collider = c, point = origin + d * near };
             }
             return found;
         }
