@@ -6,9 +6,6 @@ using Xunit;
 /// <summary>Jobs D1 to D6: the statue, the narration, the elders, the pool drill, the fight and hide-and-seek.</summary>
 public class DialogueTests : SceneTest
 {
-    static Rigidbody Body(GameObject go) => go.GetComponent<Rigidbody>();
-    static Camera FirstCam(GameObject player) => player.GetComponent<PlayerStates>().FirstPerCam.GetComponent<Camera>();
-
     // D1
     [Fact]
     public void StatueMonologueWaitsForTheBallsAndTheEscapeBallGivesClue28()

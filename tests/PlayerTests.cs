@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>Jobs P1 to P12: the player and the core scripts.</summary>
 public class PlayerTests : SceneTest
 {
-    static Rigidbody Body(GameObject go) => go.GetComponent<Rigidbody>();
-
     // P1 and P2
     [Fact]
     public void DoorwayLoadsScene2AndTheNextSceneSpawnsThePlayer()

@@ -6,9 +6,6 @@ using Xunit;
 /// <summary>Jobs D7 to D16: the suicide mummy, the court, the lost mummy, the inmate, the church and the pool mummies.</summary>
 public class StoryTests : SceneTest
 {
-    static Rigidbody Body(GameObject go) => go.GetComponent<Rigidbody>();
-    static Camera FirstCam(GameObject player) => player.GetComponent<PlayerStates>().FirstPerCam.GetComponent<Camera>();
-
     /// <summary>The three companions, each with an animator and a box to be clicked or touched.</summary>
     static GameObject[] Companions(Vector3 at, bool following = false)
     {

@@ -8,8 +8,6 @@ using Xunit;
 /// <summary>Jobs T1 to T17: traps, doors and platforms.</summary>
 public class TrapTests : SceneTest
 {
-    static Rigidbody Body(GameObject go) => go.GetComponent<Rigidbody>();
-
     static Rigidbody Mover(GameObject go)
     {
         Rigidbody body = go.AddComponent<Rigidbody>();

@@ -54,6 +54,10 @@ public abstract class SceneTest : System.IDisposable
 
     protected static string Caption => Host.Captions.LastOrDefault();
 
+    protected static Rigidbody Body(GameObject go) => go.GetComponent<Rigidbody>();
+
+    protected static Camera FirstCam(GameObject player) => player.GetComponent<PlayerStates>().FirstPerCam.GetComponent<Camera>();
+
     /// <summary>Runs the frames of that much game time and returns each caption as it first appears.</summary>
     protected static List<string> Watch(float seconds)
     {
