@@ -64,7 +64,8 @@ public class DialogueTests : SceneTest
 
         MoveTo(player, spot + new Vector3(0, 0, -8));
         MoveTo(player, spot);
-        Assert.Equal(new[] { "雕像: 又見面了，孩子", "你迷路了對吧?我早料到了", "輕觸空中的球體，你會得到迷宮的線索" }, Watch(12).Where(l => l != "ZERO"));
+        Assert.Equal(new[] { "雕像: 又見面了，孩子", "你迷路了對吧?我早料到了" }, Watch(5).Where(l => l != "ZERO"));
+        Assert.Equal(new[] { "你迷路了對吧?我早料到了", "輕觸空中的球體，你會得到迷宮的線索" }, Watch(5));
     }
 
     [Fact]
