@@ -6,15 +6,24 @@ using Xunit;
 /// <summary>Jobs D1 to D6: the statue, the narration, the elders, the pool drill, the fight and hide-and-seek.</summary>
 public class DialogueTests : SceneTest
 {
+    static readonly Vector3 StatueSpot = new Vector3(309.1f, 10.673f, 267.899f);
+
+    /// <summary>The player 8 units before the statue's trigger, at the spot the statue pins it to.</summary>
+    static (GameObject player, ZeroRoomStatus zero) Statue()
+    {
+        GameObject player = Player(StatueSpot + new Vector3(0, 0, -8));
+        ZeroRoomStatus zero = Box("Statue", StatueSpot, 2).AddComponent<ZeroRoomStatus>();
+        zero.status = Make("StatueHead", StatueSpot + new Vector3(0, 2, 8)).transform;
+        return (player, zero);
+    }
+
     // D1
     [Fact]
     public void StatueMonologueWaitsForTheBallsAndTheEscapeBallGivesClue28()
     {
-        Vector3 spot = new Vector3(309.1f, 10.673f, 267.899f);
-        GameObject player = Player(spot + new Vector3(0, 0, -8));
-        GameObject statue = Box("Statue", spot, 2);
-        ZeroRoomStatus zero = statue.AddComponent<ZeroRoomStatus>();
-        zero.status = Make("StatueHead", spot + new Vector3(0, 2, 8)).transform;
+        Vector3 spot = StatueSpot;
+        var (player, zero) = Statue();
+        GameObject statue = zero.gameObject;
         ZeroRoomNumBall black = Box("Black", spot + new Vector3(-5, 0, 0), 0.5f).AddComponent<ZeroRoomNumBall>();
         black.MoveIndex = 5;
         ZeroRoomNumBall red = Box("Red", spot + new Vector3(5, 0, 0), 0.5f).AddComponent<ZeroRoomNumBall>();
@@ -71,11 +80,9 @@ public class DialogueTests : SceneTest
     [Fact]
     public void StatueWaitsAtLineFiveUntilABallIsTouched()
     {
-        Vector3 spot = new Vector3(309.1f, 10.673f, 267.899f);
-        GameObject player = Player(spot + new Vector3(0, 0, -8));
-        GameObject statue = Box("Statue", spot, 2);
-        ZeroRoomStatus zero = statue.AddComponent<ZeroRoomStatus>();
-        zero.status = Make("StatueHead", spot + new Vector3(0, 2, 8)).transform;
+        Vector3 spot = StatueSpot;
+        var (player, zero) = Statue();
+        GameObject statue = zero.gameObject;
         Host.Step();
         MoveTo(player, spot);
         Assert.Equal("汝前方那顆黑色的球體，即是汝所需之物", Watch(60).Last());
