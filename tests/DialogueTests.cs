@@ -82,7 +82,6 @@ public class DialogueTests : SceneTest
     {
         Vector3 spot = StatueSpot;
         var (player, zero) = Statue();
-        GameObject statue = zero.gameObject;
         Host.Step();
         MoveTo(player, spot);
         Assert.Equal("汝前方那顆黑色的球體，即是汝所需之物", Watch(60).Last());
