@@ -568,5 +568,11 @@ public class PlayerTests : SceneTest
         Host.Step();
         Assert.All(copies, c => Assert.False(c));
         Assert.True(noHeart && idiot && justice);
+
+        GameObject[] clones = new[] { noHeart, idiot, justice }
+            .Select(o => (GameObject)Object.Instantiate(o, Vector3.zero, Quaternion.identity)).ToArray();
+        Host.Step();
+        Assert.All(clones, c => Assert.False(c));
+        Assert.True(noHeart && idiot && justice);
     }
 }

@@ -10,6 +10,9 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
+        /// <summary>A copy made by Instantiate gets its own Awake and Start.</summary>
+        internal override void CopyState() => awoken = started = false;
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var co = new Coroutine(this, routine);
