@@ -17,7 +17,8 @@ public class ChibiWine : MonoBehaviour {
     {
         if(hit.tag == "Player")
         {
-            // The pickup disappears as soon as the player touches it.
+            // The player takes the wine for the elders; the pickup disappears.
+            hit.GetComponent<PlayerStates>().putWine = true;
             Destroy(gameObject);
         }
     }

@@ -117,9 +117,13 @@ public class DialogueTests : SceneTest
 
     // D3
     [Fact]
-    public void EldersRaiseTheAltarAndOpenTheDoorOnceTheWineIsPut()
+    public void EldersRaiseTheAltarAndOpenTheDoorOnceThePlayerBringsTheWine()
     {
         GameObject player = Player(new Vector3(0, 0, -5));
+        GameObject wine = Box("Wine", new Vector3(0, 0, -3));
+        wine.AddComponent<ChibiWine>();
+        GameObject rock = Box("Rock", new Vector3(0, 0, -8), 1, false);
+        rock.AddComponent<Rigidbody>().useGravity = false;
         GameObject elder = Make("Elder", new Vector3(0, 0, 5));
         AudioSource voice = elder.AddComponent<AudioSource>();
         ThreeChibiElders elders = Box("Elders", Vector3.zero, 2).AddComponent<ThreeChibiElders>();
@@ -134,7 +138,11 @@ public class DialogueTests : SceneTest
         PlayerStates states = player.GetComponent<PlayerStates>();
         Host.Step();
 
-        states.putWine = true;
+        MoveTo(rock, new Vector3(0, 0, -3));
+        Assert.True(wine);
+        Assert.False(states.putWine);
+        MoveTo(player, new Vector3(0, 0, -3));
+        Assert.False(wine);
         Host.Run(2);
         Assert.Equal(new Vector3(0, -2, 3), elders.AltarTable.transform.position);
         MoveTo(player, Vector3.zero);
