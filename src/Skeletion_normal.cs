@@ -393,7 +393,6 @@ public class Skeletion_normal : MonoBehaviour {
                 }
 
                 this.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(neworld - transform.position), 0.15f);
-                this.transform.position = objForward.transform.position.normalized * 2f;
                 nav.Resume();
             }
         }

@@ -303,7 +303,6 @@ void Update(){
                 }
 
                 this.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(neworld - transform.position), 0.15f);
-                this.transform.position = objForward.transform.position.normalized * 2f;
                 nav.Resume();
             }
         }

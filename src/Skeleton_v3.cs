@@ -203,9 +203,9 @@ public class Skeleton_v3 : MonoBehaviour {
 			escape = false;
 		} else {
 			escape = true;
-			// The destination is the away-from-golem offset scaled by escapeLong and used as a
-			// world position, not added to the current position.
-			nav.destination = iceManDir * escapeLong;
+			// The destination is the away-from-golem offset scaled by escapeLong, from where the
+			// skeleton stands.
+			nav.destination = transform.position + iceManDir * escapeLong;
 			nav.speed = RunSpeed;
 			speed = nav.speed;
 		}
@@ -335,7 +335,6 @@ public class Skeleton_v3 : MonoBehaviour {
 					}
 			}
 			transform.rotation = Quaternion.Slerp (transform.rotation,Quaternion.LookRotation (tempVec-transform.position),0.15f);
-			transform.position =  objForward.transform.position.normalized * 2;
 			nav.Resume();
 			
 		}

@@ -307,22 +307,36 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void SkeletonsTurnAwayFromAnObstacleAhead()
+    public void SkeletonsTurnAtAnObstacleWhereTheyStand()
     {
         Player(new Vector3(0, 0, -100));
         HashHolder();
-        GameObject one = Skeleton(Vector3.zero);
-        Skeletion_normal normal = one.AddComponent<Skeletion_normal>();
+        Make("Golem", new Vector3(0, 0, 300), "IceMan");
+        Vector3[] places = { new Vector3(-30, 0, 12), new Vector3(36, 0, -20), new Vector3(80, 0, 60) };
+        GameObject[] bodies = places.Select(at => Skeleton(at)).ToArray();
+        Skeletion_normal normal = bodies[0].AddComponent<Skeletion_normal>();
         normal.player = GameObject.FindWithTag("Player").transform;
         normal.isTravel = false;
         normal.Obstacle = true;
-        normal.wayPoint = Points(new Vector3(0, 0, 50));
-        Box("Rock", new Vector3(0, 0, 2), 1, false);
-        Box("RightRock", new Vector3(2.5f, 0, 2.5f), 1, false);
-        Box("FarLeft", new Vector3(-10, 0, 10), 2, false);
+        normal.wayPoint = Points(places[0] + new Vector3(0, 0, 50));
+        Skeleton_v2 v2 = bodies[1].AddComponent<Skeleton_v2>();
+        v2.WayPoints = Points(places[1] + new Vector3(0, 0, 50));
+        v2.UseObstacle = true;
+        Skeleton_v3 v3 = bodies[2].AddComponent<Skeleton_v3>();
+        v3.WayPoints = Points(places[2] + new Vector3(0, 0, 50));
+        v3.UseObstacle = true;
+        foreach (Vector3 at in places)
+        {
+            Box("Rock", at + new Vector3(0, 0, 2), 1, false);
+            Box("RightRock", at + new Vector3(2.5f, 0, 2.5f), 1, false);
+            Box("FarLeft", at + new Vector3(-10, 0, 10), 2, false);
+        }
         Host.Step();
-        Assert.True(one.transform.forward.x < -0.05f);
-        Near(new Vector3(0, 0, 2), one.transform.position, 0.3f);
+        for (int i = 0; i < places.Length; i++)
+        {
+            Assert.True(bodies[i].transform.forward.x < -0.05f);
+            Near(places[i], bodies[i].transform.position, 0.3f);
+        }
     }
 
     // A5
@@ -370,7 +384,7 @@ public class EnemyTests : SceneTest
         golemBody.AddComponent<NavMeshAgent>();
         Golem_t01 golem = golemBody.AddComponent<Golem_t01>();
         golem.jumpState = 3;
-        GameObject body = Skeleton(Vector3.zero, "Skeleton");
+        GameObject body = Skeleton(new Vector3(44, 0, -30), "Skeleton");
         Skeleton_v3 ske = body.AddComponent<Skeleton_v3>();
         ske.WayPoints = Points(new Vector3(0, 0, 20));
         ske.SoulBall = Make("Soul", Vector3.zero);
@@ -381,11 +395,14 @@ public class EnemyTests : SceneTest
         Assert.Empty(Host.Errors);
         Assert.Equal(new Vector3(0, 0, 20), body.GetComponent<NavMeshAgent>().destination);
 
-        golemBody.transform.position = body.transform.position + new Vector3(3, 0, 0);
+        golemBody.transform.position = body.transform.position + new Vector3(-3, 0, 2.5f);
         golem.AttackState = 0;
         Host.Step();
         Vector3 away = (body.transform.position - golemBody.transform.position) * 10;
-        Assert.Equal(away, body.GetComponent<NavMeshAgent>().destination);
+        Assert.Equal(body.transform.position + away, body.GetComponent<NavMeshAgent>().destination);
+        float near = Vector3.Distance(body.transform.position, golemBody.transform.position);
+        Host.Step();
+        Assert.True(Vector3.Distance(body.transform.position, golemBody.transform.position) > near);
         Assert.True(anim.GetBool("isBeingttack"));
         golemBody.transform.position = new Vector3(100, 0, 0);
         Host.Run(2);
