@@ -16,6 +16,7 @@ public class GUISetting : MonoBehaviour
     public bool ButtonPress = false;
     public bool MultiButtonShow = false;
     public int MultiIndex = 0;
+    private Rect[] multiRows = new Rect[0];
     public Button button;
     private PlayerStates pState;
     private bool showZero = false;
@@ -44,10 +45,24 @@ public class GUISetting : MonoBehaviour
         ButtonPress = false;
         if (ButtonShow)
         {
-            if (Input.GetKey(KeyCode.KeypadEnter) || Input.GetKey(KeyCode.Return)||Input.GetMouseButton(0))
+            if (Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return)||Input.GetMouseButtonDown(0))
             {
                 ButtonPress = true;
                 ButtonShow = false;
+            }
+        }
+        // A left click on one of the rows that DrawButtons drew picks that row; the mouse counts
+        // from the bottom of the screen, the rows from the top.
+        if (MultiButtonShow && Input.GetMouseButtonDown(0))
+        {
+            Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            for (int i = 0; i < multiRows.Length; i++)
+            {
+                if (multiRows[i].Contains(mouse))
+                {
+                    MultiIndex = i;
+                    MultiButtonShow = false;
+                }
             }
         }
 
@@ -107,16 +122,18 @@ public class GUISetting : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the options but never changes MultiIndex, so the choice must be written to MultiIndex
-    /// from elsewhere.
+    /// Setting MultiButtonShow makes the next Update poll for a click on one of the options; the
+    /// method returns MultiIndex, the last option clicked.
     /// </summary>
     public int DrawButtons(string[] s)
     {
         MultiButtonShow = true;
+        multiRows = new Rect[s.Length];
         for (int i = 0; i < s.Length; i++) {
             // Rows are 50 px apart and 40 px tall, leaving a 10 px gap. For example, the third
             // option (i = 2) starts at 0.4 × height + 100.
             Rect BtnMulti = new Rect(Screen.width * 3.0f / 7.0f, Screen.height * 0.4f + (i * 50), 300, 40);
+            multiRows[i] = BtnMulti;
             GUI.DrawTexture(BtnMulti, myTexture);
             GUI.Box(BtnMulti, s[i], styleBtn);
         }

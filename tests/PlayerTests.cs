@@ -309,13 +309,13 @@ public class PlayerTests : SceneTest
     /// <summary>Asks for a button each frame, as the dialogue scripts do, and counts the presses.</summary>
     class Prompt : MonoBehaviour
     {
-        public int presses;
+        public int presses, chosen;
         public string[] options;
 
         void OnGUI()
         {
             GUISetting gui = GameObject.FindGameObjectWithTag("Player").GetComponent<GUISetting>();
-            if (options != null) gui.DrawButtons(options);
+            if (options != null) chosen = gui.DrawButtons(options);
             else if (gui.DrawButton(new Rect(10, 10, 300, 40), "Next")) presses++;
         }
     }
@@ -331,31 +331,40 @@ public class PlayerTests : SceneTest
         Assert.Equal(0, prompt.presses);
 
         Host.SetKey(KeyCode.Return, true);
-        Host.Step();
+        Host.Step(5);
         Host.SetKey(KeyCode.Return, false);
         Host.Step(3);
         Assert.Equal(1, prompt.presses);
 
         Host.SetMouseButton(0, true);
         Host.Step(3);
-        Assert.Equal(4, prompt.presses);
+        Assert.Equal(2, prompt.presses);
         Host.SetMouseButton(0, false);
         Host.SetKey(KeyCode.KeypadEnter, true);
         Host.Step();
-        Assert.Equal(5, prompt.presses);
+        Assert.Equal(3, prompt.presses);
     }
 
     [Fact]
-    public void OptionsAreDrawnInRowsAndReturnTheIndex()
+    public void OptionsAreDrawnInRowsAndAClickPicksOne()
     {
-        GameObject player = Player(Vector3.zero);
-        player.GetComponent<GUISetting>().MultiIndex = 2;
-        new GameObject("Prompt").AddComponent<Prompt>().options = new[] { "A", "B", "C" };
+        Player(Vector3.zero);
+        Prompt prompt = new GameObject("Prompt").AddComponent<Prompt>();
+        prompt.options = new[] { "A", "B", "C" };
         Host.Step();
         var rows = Host.Drawn.Where(d => d.text != null).ToList();
         Assert.Equal(new[] { "A", "B", "C" }, rows.Select(r => r.text));
         Assert.Equal(Screen.height * 0.4f + 100, rows[2].rect.y);
-        Assert.Equal(2, player.GetComponent<GUISetting>().DrawButtons(new string[0]));
+
+        Host.SetMousePosition(new Vector3(rows[1].rect.x + 10, Screen.height - rows[1].rect.y - 10, 0));
+        Host.SetMouseButton(0, true);
+        Host.Step();
+        Host.SetMouseButton(0, false);
+        Assert.Equal(1, prompt.chosen);
+        Host.SetMousePosition(new Vector3(10, 10, 0));
+        Host.SetMouseButton(0, true);
+        Host.Step();
+        Assert.Equal(1, prompt.chosen);
     }
 
     [Fact]

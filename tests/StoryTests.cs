@@ -253,8 +253,10 @@ public class StoryTests : SceneTest
         List<string> lines = Watch(30);
         Assert.Equal(new[] { "你是來解密碼的對不對?", "求你不要解開啊!我不要行刑!!" }, lines.Take(2));
         Assert.Equal(new[] { ".......啊", "桌子底下....((筆記" }, lines.Skip(11));
-        PressReturn();
-        Assert.Equal(new[] { "哪張桌子底下啊?" }, Watch(1));
+        Host.SetKey(KeyCode.Return, true);
+        Assert.Equal("哪張桌子底下啊?", Watch(1).Last());
+        Host.SetKey(KeyCode.Return, false);
+        Host.Step();
         PressReturn();
         Assert.Equal("你走開!", Watch(0.5f).Single());
         Assert.True(anim.GetBool("isHit"));

@@ -22,7 +22,7 @@ namespace UnityEngine
 
         // Mouse buttons are kept beside the keys under negative codes.
         public static bool GetMouseButton(int button) => held.Contains((KeyCode)(-1 - button));
-        internal static bool GetMouseButtonDown(int button) => GetKeyDown((KeyCode)(-1 - button));
+        public static bool GetMouseButtonDown(int button) => GetKeyDown((KeyCode)(-1 - button));
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
 
