@@ -17,6 +17,9 @@ public class SuicideOutTrigger : MonoBehaviour {
 			if(sm.MainSpeakIndex == sm.MainSpeak.Length){
 				if(sm.isTrigger){
 					sm.isSpeak = false;
+				}else{
+					// An upset line cut off by the pause goes on, so that it can end and the mummy walk on.
+					sm.isSpeak = sm.MummyState == 4;
 				}
 				sm.isTrigger = !sm.isTrigger;
 			}

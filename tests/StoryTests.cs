@@ -83,18 +83,20 @@ public class StoryTests : SceneTest
         Host.Run(0.2f);
         Assert.False(anim.GetBool("isDeath"));
         Assert.Equal(3, mummy.MummyState);
-        List<string> upset = Watch(3);
-        Assert.Single(upset);
-        Assert.StartsWith("憂兒: ", upset[0]);
+        for (int i = 0; i < 200 && mummy.MummyState != 4; i++) Host.Step();
+        string upset = Caption;
+        Assert.StartsWith("憂兒: ", upset);
         Assert.Equal(0, states.TriggerState);
-        for (int i = 0; i < 200 && mummy.MummyState != 1; i++) Host.Step();
 
         MoveTo(player, outside.transform.position);
         Vector3 paused = mummy.transform.position;
         Host.Run(1);
         Assert.Equal(paused, mummy.transform.position);
+        Assert.Null(Caption);
         MoveTo(player, at + new Vector3(-10, 0, 10));
         MoveTo(player, outside.transform.position);
+        Assert.Equal(upset, Watch(3).Single());
+        Assert.Equal(1, mummy.MummyState);
         Host.Run(1);
         Assert.NotEqual(paused, mummy.transform.position);
 
