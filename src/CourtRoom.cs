@@ -244,9 +244,6 @@ public class CourtRoom : MonoBehaviour
                         //受害者
                         lightIndex = 2;
                         break;
-                    // 37 is reached only during the player's reply (26 is set to 37 in SpeakSet
-                    // and then incremented), so the answer button is lit by the player's
-                    // spotlight.
                     case 37:
                         //外來者
                         lightIndex = 8;
@@ -323,13 +320,14 @@ public class CourtRoom : MonoBehaviour
 
             if (SpeakTime >= talkspeed)
             {
-                // After line 26 (the judge asking the player), the index is set to 37 and then
-                // incremented to 38, which is past the array, and the timer pauses. Clicking the
-                // button in OnGUI resumes the dialogue at 27.
+                // After line 26 (the judge asking the player), the index is set to 36 and then
+                // incremented to 37, which is past the array, so the player's spotlight (case 37)
+                // lights the answer button while the timer pauses. Clicking the button in OnGUI
+                // resumes the dialogue at 27.
                 if (MainSpeakIndex == 26)
                 {
                     isPlayerAnswer = true;
-                    MainSpeakIndex = 37;
+                    MainSpeakIndex = 36;
                     talk = string.Empty;
                 }
 

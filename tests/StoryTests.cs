@@ -183,6 +183,8 @@ public class StoryTests : SceneTest
         Assert.Equal(new[] { 4 }, lit["警衛: 庭上，他們從沒出現過"]);
         Assert.Equal(new[] { 7 }, lit["阿吼: 拉仔安安!"]);
         Assert.Equal(new[] { "那麼你怎麼看呢?外來者", "呃......斬?" }, lines.Skip(26));
+        Host.Step();
+        Assert.True(lights[8].GetComponent<Light>().enabled);
 
         PressReturn();
         Assert.Equal(trial.WitPath[1].position, trial.Witness.transform.position);
