@@ -244,6 +244,7 @@ public class Church : MonoBehaviour {
 				Demon.transform.position = Vector3.MoveTowards (Demon.transform.position, DemonPos, 0.5f * Time.deltaTime);
 				if (Vector3.Distance (Demon.transform.position, DemonPos) < 0.1f) {
 					Destroy (darkness);
+					DemonRise = false;
 				}
 			}
 			// 教主一直盯著惡魔看

@@ -516,16 +516,21 @@ public class StoryTests : SceneTest
     static readonly string[] Answers = { "(看起來像教堂)", "(感覺不太妙)", "迷宮", "回去了", "他說召喚時間到了，就...", "(怎麼又有種不祥的預感)",
         "...哪裡得來的結論?", "這邏輯是發生什麼事?", "....已經不想解釋了((眼神死" };
 
-    /// <summary>Plays the scene, answering every button, and returns the captions in order and the answers given.</summary>
-    static (List<string> lines, List<string> answers) Ceremony(GameObject player, Church church, float seconds)
+    /// <summary>Plays the scene, answering every button, and returns the captions in order, the answers given and the captions that came while a darkness stood.</summary>
+    static (List<string> lines, List<string> answers, List<string> dark) Ceremony(GameObject player, Church church, float seconds)
     {
         var lines = new List<string>();
         var answers = new List<string>();
+        var dark = new List<string>();
         var shown = new HashSet<string>();
         for (int i = 0; i < seconds / Host.FrameTime; i++)
         {
             Host.Step();
-            foreach (string c in Host.Captions.Where(c => c != "" && !shown.Contains(c))) lines.Add(c);
+            foreach (string c in Host.Captions.Where(c => c != "" && !shown.Contains(c)))
+            {
+                lines.Add(c);
+                if (GameObject.Find("Darkness(Clone)")) dark.Add(c);
+            }
             shown = new HashSet<string>(Host.Captions);
             if (Host.Captions.Any(c => Answers.Contains(c)))
             {
@@ -533,7 +538,7 @@ public class StoryTests : SceneTest
                 PressReturn();
             }
         }
-        return (lines, answers);
+        return (lines, answers, dark);
     }
 
     // D15
@@ -544,7 +549,7 @@ public class StoryTests : SceneTest
         PlayerStates states = player.GetComponent<PlayerStates>();
         Assert.Equal(12, states.TriggerState);
         Assert.Equal(RigidbodyConstraints.FreezeAll, player.GetComponent<Rigidbody>().constraints);
-        var (lines, answers) = Ceremony(player, church, 240);
+        var (lines, answers, dark) = Ceremony(player, church, 240);
         Assert.Contains("祭司們: RRRRRRRR惡魔!!", lines);
         Assert.False(church.Priest1.activeInHierarchy || church.Priest2.activeInHierarchy);
         Assert.Equal(new Vector3(263.23f, 22.75f, 301.2f), player.transform.position);
@@ -558,6 +563,7 @@ public class StoryTests : SceneTest
         Assert.Equal(1, states.Clues[9]);
         Assert.False(church.Master.activeInHierarchy || church.Demon.activeInHierarchy);
         Assert.True(church.Sword.activeInHierarchy);
+        Assert.All(new[] { "好了我的召喚時間要到了", "再會" }, line => Assert.Contains(line, dark));
         Assert.Null(GameObject.Find("Darkness(Clone)"));
         Assert.Equal(4, church.Doors.GetComponent<Animator>().GetInteger("DoorState"));
         Assert.False(church.StopWall.activeInHierarchy);
