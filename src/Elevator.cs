@@ -130,14 +130,12 @@ public class Elevator : MonoBehaviour {
 	}
 
 	void ToUp() {
-        // Switches to the next trail point within 2 units, so corners are cut. The step is
-        // ElevatorSpeed units per frame, not scaled by time.
+        // Switches to the next trail point within 2 units, so corners are cut. The step is at
+        // most ElevatorSpeed units per frame, not scaled by time, so the car stops on a point.
         if (Vector3.Distance(elevator.transform.position, trail[trailIndex].position) < 2f && trailIndex < trail.Length - 1) { 
 			trailIndex ++;
         } 
-		moveDir = (trail [trailIndex].position - elevator.transform.position);
-			moveDir.Normalize ();
-			moveDir *= ElevatorSpeed;
+		moveDir = Vector3.MoveTowards (elevator.transform.position, trail [trailIndex].position, ElevatorSpeed) - elevator.transform.position;
 			elevator.transform.position  = elevator.transform.position + (moveDir);
 			if (isPlayerMove) {
 				player.transform.position = player.transform.position + (moveDir);
@@ -157,9 +155,7 @@ public class Elevator : MonoBehaviour {
 		if (Vector3.Distance(elevator.transform.position, trail[trailIndex].position) < 2f && trailIndex > 0) { 
 			trailIndex --;
         } 
-		moveDir = (trail [trailIndex].position - elevator.transform.position);
-		moveDir.Normalize ();
-		moveDir *= ElevatorSpeed;
+		moveDir = Vector3.MoveTowards (elevator.transform.position, trail [trailIndex].position, ElevatorSpeed) - elevator.transform.position;
 		elevator.transform.position  = elevator.transform.position + (moveDir);
 		if (isPlayerMove) {
 			player.transform.position = player.transform.position + (moveDir);

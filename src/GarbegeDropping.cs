@@ -28,9 +28,9 @@ public class GarbegeDropping : MonoBehaviour {
     {
         if (throwOut)
         {
-            // This uses the target's world position rather than a direction toward it, and the
-            // impulse repeats every physics step until GarbageBack clears throwOut.
-            player.AddForce(target.position * force,ForceMode.Impulse);
+            // The player is pushed toward the target every physics step until GarbageBack clears
+            // throwOut.
+            player.AddForce((target.position - player.transform.position).normalized * force);
         }
     }
 

@@ -53,6 +53,7 @@ public class PipeSlide : MonoBehaviour {
         if(hit.tag == "Player")
         {
             startSlide = true;
+            pipeIndex = 0;
         }
     }
 

@@ -1,6 +1,6 @@
 /*
  * Each knife-tagged collider the player touches takes 50 health, so two hits from the default 100
- * reach 0. From then on, every frame places the player at a fixed respawn point.
+ * reach 0. The player is then placed at a fixed respawn point with full health.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -15,6 +15,7 @@ public class PlayerHealth : MonoBehaviour {
 	void Update (){
 		if(playerHealth <= 0){
 			transform.position = new Vector3(470, 132, 460);
+			playerHealth = 100f;
 		}
 	}
 

@@ -48,10 +48,9 @@ public class PlayerSight : MonoBehaviour {
             wantedDir = LeftUpOffset.position - transform.position;
             transform.forward = wantedDir;
             // forward was just set to wantedDir, so projecting wantedDir onto it returns its full
-            // length. That length is then used as an angle in degrees about world up: an offset 2
-            // units away gives 2 degrees, and Slerp moves 70 percent of the way there.
+            // length, and the Slerp toward the offset's direction keeps the object facing it.
             t = Vector3.Project(wantedDir, transform.forward).magnitude;
-            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.AngleAxis(t, Vector3.up), 0.7f);
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(wantedDir), 0.7f);
         }
 
         if (Down.hit)

@@ -41,14 +41,14 @@ public class Pump : MonoBehaviour
 		
 		Gear.transform.rotation=Quaternion.Lerp(Gear.transform.rotation,tmp,fra);
 
-		// JumpOn is started again every frame while isOnTop holds, until the first run clears it
-		// after 0.2 seconds.
+		// JumpOn is started once per press: its first step clears isOnTop.
 		if(isOnTop)
 			StartCoroutine(JumpOn());
 	}
 
 	IEnumerator JumpOn()
 	{
+		isOnTop=false;
 		transform.position=Vector3.MoveTowards(transform.position,ButtonDownPos.position,1);
 
 		Vector3 tmpPos=transform.position;
@@ -60,7 +60,6 @@ public class Pump : MonoBehaviour
 
 		yield return StartCoroutine(waiting(0.2f));
 		transform.position=Vector3.MoveTowards(transform.position,StartPos,1);
-		isOnTop=false;
 
 		yield return null;
 	}

@@ -46,12 +46,11 @@ public class SevenRoomDoor : MonoBehaviour {
 
 
     
-    void OnTriggerStay(Collider hit)
+    void OnTriggerEnter(Collider hit)
     {
         if (hit.tag == "Player")
         {
-            // OnTriggerStay fires on every physics step while the player is inside, so the state
-            // flips between opening (1) and closing (2) for as long as they stay.
+            // Each visit opens the door (1), or sends it back (2) while it is still opening.
             if (OpenState != 1)
             { 
                 OpenState = 1; 

@@ -118,9 +118,8 @@ public class mousecontrol1 : MonoBehaviour
         //check if the camera is seeing player
         Vector3 src = player.transform.position + new Vector3(0, player.transform.localScale.y / 1.0f, 0),
              dst = player.transform.position + new Vector3(0, player.transform.localScale.y / 1.0f, 0) - transform.position, dstN = dst.normalized;
-        // The yaw angle in degrees is used as a length, so the check reaches farther back as yaw
-        // grows.
-        float thisy = transform.eulerAngles.y;
+        // The check reaches back from the player to the camera's orbit distance.
+        float thisy = distance;
         src -= thisy * dstN;
 
         Debug.DrawLine(player.transform.position + new Vector3(0, player.transform.localScale.y / 1.0f, 0), src, Color.red);

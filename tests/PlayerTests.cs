@@ -290,7 +290,7 @@ public class PlayerTests : SceneTest
 
     // P6
     [Fact]
-    public void TwoKnifeHitsKeepThePlayerAtTheRespawnPoint()
+    public void TwoKnifeHitsSendThePlayerToTheRespawnPointWithFullHealth()
     {
         GameObject player = Player(Vector3.zero);
         PlayerHealth health = player.AddComponent<PlayerHealth>();
@@ -301,9 +301,10 @@ public class PlayerTests : SceneTest
         Assert.Equal(Vector3.zero, player.transform.position);
         MoveTo(knife, new Vector3(0, 0, 3));
         MoveTo(knife, Vector3.zero);
-        Assert.Equal(0, health.playerHealth);
-        MoveTo(player, new Vector3(1, 1, 1));
         Assert.Equal(new Vector3(470, 132, 460), player.transform.position);
+        Assert.Equal(100, health.playerHealth);
+        MoveTo(player, new Vector3(1, 1, 1));
+        Assert.Equal(new Vector3(1, 1, 1), player.transform.position);
     }
 
     /// <summary>Asks for a button each frame, as the dialogue scripts do, and counts the presses.</summary>
@@ -469,6 +470,10 @@ public class PlayerTests : SceneTest
 
         Host.Step();
         Assert.Equal(new Vector3(0, 1, 16.5f), cam.transform.position);
+        GameObject back = Box("Back", new Vector3(0, 1, 18), 1, false);
+        Host.Step();
+        Assert.Equal(new Vector3(0, 1, 18.5f), cam.transform.position);
+        back.transform.position = new Vector3(0, 1, 50);
         Box("Wall", new Vector3(-2, 1, 20), 1, false);
         Host.SetAxis("Mouse X", 1);
         Host.Step(15);
@@ -476,6 +481,10 @@ public class PlayerTests : SceneTest
         Host.Step();
         Assert.Equal(new Vector3(-1.5f, 1, 20), cam.transform.position);
         GameObject.Find("Wall").tag = "box";
+        Host.Step();
+        Assert.Equal(new Vector3(-3.5f, 1, 20), cam.transform.position);
+        back.transform.position = new Vector3(-20, 1, 20);
+        GameObject.Find("Wall").transform.position = new Vector3(0, 1, 50);
         Host.Step();
         Assert.Equal(new Vector3(-3.5f, 1, 20), cam.transform.position);
     }
@@ -553,7 +562,7 @@ public class PlayerTests : SceneTest
         eye.transform.rotation = Quaternion.identity;
         MoveTo(rock, hits[0].transform.position);
         Assert.True(hits[0].hit);
-        Assert.NotEqual(new Vector3(0, 0, 1), eye.transform.forward);
+        Near(new Vector3(-2, 1, 5).normalized, eye.transform.forward, 0.001f);
     }
 
     // P12

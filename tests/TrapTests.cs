@@ -20,7 +20,7 @@ public class TrapTests : SceneTest
     public void ElevatorClosesRidesAndOpensTheFarDoorsThenComesBack()
     {
         GameObject player = Player(new Vector3(316, 1, 330));
-        Vector3 bottom = new Vector3(316, 1, 336), top = new Vector3(316, 26, 336);
+        Vector3 bottom = new Vector3(316, 1, 336), top = new Vector3(316, 26.5f, 336);
         GameObject car = Box("Elevator", bottom, 2);
         GameObject F1L = Make("F1ElevatorDoor_L", new Vector3(313.18f, 1.58f, 338.551f));
         GameObject F1R = Make("F1ElevatorDoor_R", new Vector3(319.159f, 1.58f, 338.551f));
@@ -207,7 +207,7 @@ public class TrapTests : SceneTest
             {
                 Assert.Equal(new Vector3(0, 0.5f, 0), pad.transform.position);
                 Host.Run(0.3f);
-                Assert.True(player.transform.position.y > 2);
+                Assert.Equal(1.35f, player.transform.position.y, 3);
                 Assert.Equal(new Vector3(0, 1, 0), pad.transform.position);
                 Host.Run(1.5f);
                 Assert.Equal(8.33f, gear.transform.eulerAngles.y, 2);
@@ -328,7 +328,8 @@ public class TrapTests : SceneTest
         Assert.True(drop.throwOut);
         Assert.False(carry.carry);
         Host.Step(2);
-        Assert.True(Body(player).velocity.z > 0);
+        Assert.True(Body(player).velocity.z > 0 && Body(player).velocity.x < 0);
+        Assert.InRange(Body(player).velocity.magnitude, 0, 0.1f);
         MoveTo(hand, new Vector3(-10, 0, 0));
         Assert.False(drop.throwOut);
         Vector3 v = Body(player).velocity;
@@ -494,20 +495,16 @@ public class TrapTests : SceneTest
         Host.Step();
 
         MoveTo(player, Vector3.zero);
-        MoveTo(player, Vector3.zero);
-        MoveTo(player, new Vector3(0, 0, -5));
         Host.Run(0.2f);
         float angle = Quaternion.Angle(door.transform.rotation, Quaternion.identity);
         Assert.InRange(angle, 10, 80);
-        MoveTo(player, Vector3.zero);
+        MoveTo(player, new Vector3(0, 0, -5));
         MoveTo(player, Vector3.zero);
         MoveTo(player, new Vector3(0, 0, -5));
         Host.Run(6);
         Assert.InRange(Quaternion.Angle(door.transform.rotation, Quaternion.identity), 0, 0.02f);
 
         MoveTo(player, Vector3.zero);
-        MoveTo(player, Vector3.zero);
-        MoveTo(player, new Vector3(0, 0, -5));
         Host.Run(6);
         Assert.InRange(Quaternion.Angle(door.transform.rotation, swing.TargetRotation.rotation), 0, 0.02f);
     }
