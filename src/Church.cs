@@ -398,7 +398,7 @@ public class Church : MonoBehaviour {
 			}
 
 			// 男女主在神父說完後逃跑
-			if (MainSpeakIndex == 30 && SpeakTime >= 0.5f) {
+			if (MainSpeakIndex == 30 && SpeakTime >= 0.5f && !TheTwoRun) {
 				TheTwoRun = true;
 				Chanel3 = true;
 				ch3Index = 6;

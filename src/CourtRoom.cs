@@ -26,6 +26,7 @@ public class CourtRoom : MonoBehaviour
     public GameObject Witness;
     Animator WitAnim;
     bool isJumpOnTable;
+    float fraction;
     public Transform[] WitPath;
 
     //法官
@@ -276,15 +277,14 @@ public class CourtRoom : MonoBehaviour
         }
     }
     /// <summary>
-    /// The loop runs to completion inside one frame, so the witness ends up on WitPath[1] at once
-    /// and never shows an arc. The arc height 2.96·(f−f²) peaks at 0.74 when f = 0.5.
+    /// Each frame moves the witness further along the 0.8-second arc onto WitPath[1]. The arc
+    /// height 2.96·(f−f²) peaks at 0.74 when f = 0.5.
     /// </summary>
     void WitnessJump()
     {
         //跳上桌子
-        float fraction = 0;
         //控制速度
-        while (fraction < 1)
+        if (fraction < 1)
         {
             float height = 2.96f * (fraction - fraction * fraction);
             Witness.transform.position = Vector3.Lerp(WitPath[0].position, WitPath[1].position, fraction) + height * Vector3.up;

@@ -77,6 +77,7 @@ public class CrazyMummy : MonoBehaviour
 		{
 			SpeakState=0;
 			isSpeak=false;
+			isButtobPress=false;
 			nav.Resume();
 			Patrol();
 			// Forward part of the desired velocity plus 0.2, so the walk animation never fully

@@ -91,6 +91,8 @@ public class HideAndSeek : MonoBehaviour {
                 SpeakSet();
             }
 
+            // A catch waits until the opening is over, as both use SpeakTime and talk.
+            if (MainSpeakIndex < MainSpeak.Length) return;
             // Only one catch is handled per frame; the else-if order gives Daddy priority over
             // Yii, and Yii over Yuan.
             if (DaddyScript.isCaught)

@@ -88,8 +88,7 @@ public class JudgeMummy : MonoBehaviour {
             if (isSpeak)
             {
                 
-                // SpeakSet can run twice in one frame (here and when near the guard), which adds
-                // the frame time to SpeakTime twice.
+                // Near the guard SpeakSet runs from here alone, so SpeakTime grows once a frame.
                 StartCoroutine(SpeakSet());
             }
 
@@ -110,7 +109,8 @@ public class JudgeMummy : MonoBehaviour {
                     player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
                 }
 
-                StartCoroutine(SpeakSet());
+                if (!isSpeak)
+                    StartCoroutine(SpeakSet());
             }
 
 
@@ -127,8 +127,7 @@ public class JudgeMummy : MonoBehaviour {
     {
         if (GardIndex == -1)
         {
-            // This wait is not yielded, so it does not delay anything that follows.
-            StartCoroutine(Waiting(1));
+            yield return StartCoroutine(Waiting(1));
         }
         if (JudgeIndex < JudgSpeak.Length)
         {

@@ -41,9 +41,7 @@ public class PoolMummy : MonoBehaviour
             {
                 if (Vector3.Distance(transform.position, WayPoints[Index].position) < 0.1f)
                 {
-                    // Patrol assumes at least 11 waypoints; index 10 loops back to 0, and the
-                    // Index < Length check does not stop the read past the end after the
-                    // increment.
+                    // Index 10, or the last waypoint of a shorter patrol, loops back to 0.
                     if (Index == 5 || Index == 10)
                     {
                         WaitTime += Time.deltaTime;
@@ -58,14 +56,14 @@ public class PoolMummy : MonoBehaviour
                             }
                             else
                             {
-                                Index++;
+                                Index = (Index + 1) % WayPoints.Length;
                             }
                             
                         }
                     }
                     else
                     {
-                        Index++;
+                        Index = (Index + 1) % WayPoints.Length;
                     }
                    
                 }

@@ -31,10 +31,6 @@ public class SoldierMummy : MonoBehaviour
 
     void Follow()
     {
-        // Direction is taken before the index may advance, so on the arrival frame the turn still
-        // aims at the old waypoint.
-        Vector3 Direction = jp.WayPoint[WayPointIndex].position - transform.position;
-
         if (Vector3.Distance(jp.WayPoint[WayPointIndex].position, transform.position) < 0.1f)
         {
 
@@ -47,7 +43,10 @@ public class SoldierMummy : MonoBehaviour
                 WayPointIndex = 0;
             }
         }
-       
+        // Direction is taken after the index may advance, so on the arrival frame the turn aims
+        // at the next waypoint.
+        Vector3 Direction = jp.WayPoint[WayPointIndex].position - transform.position;
+
         if (WayPointIndex == 2)
         {
             speed = 10f;

@@ -53,13 +53,14 @@ public class ThreeChibiElders : MonoBehaviour
 
     void Update()
     {
-        // This fires only after the player has entered the trigger; eldersWantSomething is then
-        // cleared so it starts only once.
+        // This fires only after the player has entered the trigger; eldersWantSomething and
+        // putWine are then cleared so it starts only once.
         if(eldersWantSomething && pState.putWine)
         {
             StartTime = Time.time;
             altarTableRise = true;
             eldersWantSomething = false;
+            pState.putWine = false;
         }
 
         if (altarTableRise)
@@ -97,9 +98,6 @@ public class ThreeChibiElders : MonoBehaviour
             if (fra > 0.8)
             {
                 EldersAreSatisfied = false;
-                // Clearing putWine after the door opens stops the sequence from being triggered
-                // again.
-                pState.putWine = false;
             }
         }
     }

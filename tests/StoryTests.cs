@@ -187,8 +187,8 @@ public class StoryTests : SceneTest
         Assert.True(lights[8].GetComponent<Light>().enabled);
 
         PressReturn();
-        Assert.Equal(trial.WitPath[1].position, trial.Witness.transform.position);
         Host.Run(1.5f);
+        Assert.Equal(trial.WitPath[1].position, trial.Witness.transform.position);
         Assert.True(trial.Witness.GetComponent<Animator>().GetBool("isAttack"));
         lines = Watch(40);
         Assert.Equal(new[] { "證人: 沒錯!當斬!", "警衛: 威~~~~~武~~~~~", "拉仔: ...沒有人要放我下來嗎?" }, new[] { lines[0], lines[8], lines[9] });
@@ -236,7 +236,7 @@ public class StoryTests : SceneTest
 
         MoveTo(player, new Vector3(10, 0, -1));
         Assert.Equal(RigidbodyConstraints.FreezeAll, Body(player).constraints);
-        Assert.Equal(new[] { "外來者", "那個....他說了什麼?", "算了，你保重" }, Watch(7));
+        Assert.Equal(new[] { "外來者", "那個....他說了什麼?", "算了，你保重" }, Watch(7.5f));
         Assert.Equal(RigidbodyConstraints.FreezeRotation, Body(player).constraints);
         Host.Run(1);
         Assert.InRange(Quaternion.Angle(guard.transform.rotation, judge.GardStartPos.rotation), 0, 1);
@@ -449,6 +449,12 @@ public class StoryTests : SceneTest
         Host.Run(3.1f);
         Assert.Equal(2, crazy.SpeakState);
 
+        PressReturn();
+        MoveTo(player, new Vector3(260, 0, -20));
+        MoveTo(player, inmate.transform.position + inmate.transform.forward * 3);
+        Watch(29);
+        Assert.Contains("你會寂寞嗎?", Host.Captions);
+
         MoveTo(player, new Vector3(260, 0, -20));
         Host.Step();
         Assert.Equal(0, crazy.SpeakState);
@@ -610,6 +616,12 @@ public class StoryTests : SceneTest
         wander.AddComponent<Animator>();
         wander.AddComponent<PoolMummy>().WanderRange = 2;
 
+        GameObject shortLoop = Make("Loop", new Vector3(80, 0, 0));
+        shortLoop.AddComponent<Animator>();
+        PoolMummy shortWalker = shortLoop.AddComponent<PoolMummy>();
+        shortWalker.isPatrol = true;
+        shortWalker.WayPoints = Enumerable.Range(0, 3).Select(i => Make("L" + i, new Vector3(80, 0, i)).transform).ToArray();
+
         Host.Step();
         MoveTo(player, Vector3.zero);
         Host.Step();
@@ -629,15 +641,19 @@ public class StoryTests : SceneTest
         Assert.Equal(3, drowned.GetComponent<Animator>().GetFloat("Speed"), 1);
 
         var dwell = new float[11];
+        float loopEnd = 0, loopBack = 2;
         for (int i = 0; i < 1750; i++)
         {
             Host.Step();
+            loopEnd = System.Math.Max(loopEnd, shortLoop.transform.position.z);
+            if (loopEnd > 1.85f) loopBack = System.Math.Min(loopBack, shortLoop.transform.position.z);
             for (int w = 0; w < 11; w++)
                 if (Vector3.Distance(patrol.transform.position, walker.WayPoints[w].position) < 0.1f) dwell[w] += Host.FrameTime;
         }
         Assert.All(new[] { 5, 10 }, w => Assert.InRange(dwell[w], 1.9f, 2.5f));
         Assert.All(new[] { 1, 2, 3, 4, 6, 7, 8, 9 }, w => Assert.InRange(dwell[w], 0.01f, 1));
         Assert.True(dwell[0] > 0.01f);
+        Assert.InRange(loopBack, 0, 0.1f);
         Assert.InRange(Vector3.Distance(wander.transform.position, new Vector3(60, 0, 0)), 0.01f, 20);
         Assert.Equal(0, wander.transform.position.y);
     }
