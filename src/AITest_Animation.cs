@@ -28,8 +28,8 @@ public class AITest_Animation : MonoBehaviour {
 	float chaseTime = 0;
 	float patrolWatitTime = 0f;
 
-    private static Animator anim;
-    private static Rigidbody rigi;
+    private Animator anim;
+    private Rigidbody rigi;
     public float runSpeed = 2f;
     public float speedDampTime = 0.1f;
 
@@ -68,7 +68,9 @@ public class AITest_Animation : MonoBehaviour {
 
 		// With the defaults 15/10/5 and 30 degrees, a player 12 units away inside the cone is
 		// stared at, one 7 units away is chased at any angle, and one 3 units away is attacked. A
-		// player 12 units away outside the cone leads to patrolling.
+		// player 12 units away outside the cone leads to patrolling. The attack flag is cleared
+		// here and set again only while attacking.
+		anim.SetBool(hash.attackBool,false);
 		if(pdistance < notisDistance && angle < notisAngle && pdistance >= chaseDistance)
 		{
 			speed = 0f;

@@ -83,7 +83,7 @@ public class Golem_t01 : MonoBehaviour {
     bool isCoroutine;
     AnimatorStateInfo anInfo;
     /// <summary>
-    /// 0 runs NavMesh movement, 1 and 2 run VerticalMove, and 3 runs neither.
+    /// 0 runs NavMesh movement, 1, 2 and 3 run VerticalMove.
     /// </summary>
     public int jumpState;
 
@@ -119,11 +119,12 @@ public class Golem_t01 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if(jumpState == 1 || jumpState == 2)
+        if(jumpState == 1 || jumpState == 2 || jumpState == 3)
         {
             VerticalMove();
 
-            // VerticalMove always sets isJump, so this moves jumpState to 3 in the same frame.
+            // VerticalMove always sets isJump, so this moves jumpState to 3 in the same frame,
+            // where VerticalMove goes on with the second jump.
             if (anim.GetBool(isJump))
                 jumpState = 3;
         }
@@ -228,7 +229,7 @@ public class Golem_t01 : MonoBehaviour {
             anim.enabled = false;
 
 
-        if (Vector3.Distance(HuntPoint[HuntPointIndex].position, transform.position) > 2f)
+        if (Vector3.Distance(HuntPoint[HuntPointIndex].position, transform.position) <= 2f)
             anim.enabled = true;
 
         
@@ -271,7 +272,7 @@ public class Golem_t01 : MonoBehaviour {
                 // Example: with the skeleton at (0,0,0) and Forward at (0,1,1), dir becomes
                 // (0,0,1), so the spell spawns at (0,1,2).
                 Vector3 dir = skeFPos.position - skeleton.position;
-                dir.y = skeleton.position.y;
+                dir.y = 0;
                 magic = Instantiate(AttackMagic, skeFPos.position + dir, skeleton.rotation);
                 Destroy(magic, existTime);
 

@@ -40,12 +40,7 @@ public class JusticeMummy : MonoBehaviour
     private void Awake()
     {
         LaughtSource = SetUpEngineAudioSource(Laught);
-        // The scream source is only created when a clip is assigned. Otherwise ScreemSource stays
-        // null.
-        if (Screem != null)
-        {
-            ScreemSource = SetUpEngineAudioSource(Screem);
-        }
+        ScreemSource = SetUpEngineAudioSource(Screem);
     }
     // Use this for initialization
     private void Start()

@@ -1,8 +1,8 @@
 /*
  * Each frame casts rays from scene objects named Forward, RayLeft and RayRight along their offsets
  * from this object. When the forward ray hits something other than the object tagged terrain, the
- * agent stops, turns toward a named marker chosen by the side rays, and then resumes. All objects
- * are found by name each frame, so the first match in the scene is used.
+ * agent stops for that frame, turns toward a named marker chosen by the side rays, and resumes on
+ * the next. All objects are found by name each frame, so the first match in the scene is used.
  */
 using UnityEngine;
 
@@ -16,7 +16,8 @@ public class PassbyObstacle : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-
+		// Resumed at the start of each frame, so a stop for an obstacle holds for that frame.
+		nav.Resume();
 
 		GameObject f = GameObject.Find ("Forward");
 		GameObject l = GameObject.Find ("RayLeft");
@@ -54,7 +55,6 @@ public class PassbyObstacle : MonoBehaviour {
 						}
 			// A Slerp factor of 0.1 turns a tenth of the remaining angle each frame.
 			transform.rotation=Quaternion.Slerp(transform.rotation,Quaternion.LookRotation(dir-transform.position),0.1f);
-			nav.Resume();
 		}
 	}
 

@@ -35,12 +35,8 @@ public class Skeletion_normal : MonoBehaviour {
     public Transform player;
     public GameObject terrain;
 
-    /// <summary>
-    /// These fields are static, so every skeleton shares one reference, and the last instance to
-    /// run Start sets it.
-    /// </summary>
-    private static Animator anim;
-    private static Rigidbody rigi;
+    private Animator anim;
+    private Rigidbody rigi;
     private Vector3 moveDirection = Vector3.zero;
 
 
@@ -147,11 +143,12 @@ public class Skeletion_normal : MonoBehaviour {
             anim.SetBool("isStand", false);
             if (isTravel) {
                 // Travel starts once Time.time passes travelTime and keeps running every frame
-                // while travelWayPointIndex is not -1.
+                // while travelWayPointIndex is not -1. Each start moves travelTime on by the
+                // current time, so the next trip waits for that.
                 if (Time.time > travelTime || travelWayPointIndex != -1) {
                     print("travel");
-                    travelTime += Time.time;
                     if (travelWayPointIndex == -1) {
+                        travelTime += Time.time;
                         travelWayPointIndex = 0;
                         // The first leg is set here so that goToSream measures arrival against a
                         // travel point rather than the previous patrol target.
@@ -236,8 +233,10 @@ public class Skeletion_normal : MonoBehaviour {
 
     void Wander() {
         // The offset is at most wanderArea, and after the 1.8 scale below at most 54 units with
-        // the default of 30. It is added to the current position, not the start.
+        // the default of 30. It lies on the ground plane (the circle's y becomes z) and is added
+        // to the current position, not the start.
         Vector3 wanderPosition = Random.insideUnitCircle * wanderArea;
+        wanderPosition = new Vector3(wanderPosition.x, 0f, wanderPosition.y);
         nav.speed = walkSpeed;
         wanderTime += Time.deltaTime;
 
@@ -297,7 +296,7 @@ public class Skeletion_normal : MonoBehaviour {
         // index goes back to -1 and the method returns before setting a destination, so normal
         // movement resumes on the next frame.
         if (Vector3.Distance(nav.destination, transform.position) < nav.stoppingDistance) {
-            toStreamTime += toStreamTime + Time.time;
+            toStreamTime += Time.deltaTime;
             if (toStreamTime >= toStreamWaitTime) {
                 if (travelWayPointIndex == travelWayPoint.Length - 1) {
                     travelWayPointIndex = -1;
@@ -351,17 +350,17 @@ public class Skeletion_normal : MonoBehaviour {
         Ray rayRight = new Ray(transform.position, right);
         Ray rayLeft = new Ray(transform.position, left);
         RaycastHit hit;
-        Physics.Raycast(transform.position, forward, out hit); //測試用
         Physics.Raycast(transform.position, right, out hit);
         Physics.Raycast(transform.position, left, out hit);
+        Physics.Raycast(transform.position, forward, out hit); //測試用
         isObstacle = Physics.Raycast(rayForward, rayMaxDistance);
         bool rightObstacle = Physics.Raycast(rayRight, rayMaxDistance);
         bool leftObstacle = Physics.Raycast(rayLeft, rayMaxDistance);
         Vector3 neworld = new Vector3(0f, 0f, 0f);
 
         print(leftObstacle + " " + isObstacle + " " + rightObstacle);
-        // hit holds only the last raycast, the left one, so the terrain exclusion is decided by
-        // that ray alone.
+        // hit holds the last raycast, the forward one, so the terrain exclusion is decided by what
+        // lies ahead.
         if (hit.collider != null && hit.collider.gameObject != terrain) {
             if (isObstacle || rightObstacle || leftObstacle) {
                 nav.Stop();
@@ -401,7 +400,7 @@ public class Skeletion_normal : MonoBehaviour {
         // from its Forward marker.
         if (stuckTime > 10f) {
             if (Vector3.Distance(lastPosition, transform.position) < 1f) {
-                nav.destination = transform.position - objForward.transform.position;
+                nav.destination = transform.position + (transform.position - objForward.transform.position);
                 print("back");
             }
             lastPosition = transform.position;

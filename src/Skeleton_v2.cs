@@ -59,7 +59,7 @@ public class Skeleton_v2 : MonoBehaviour
     private Vector3 lastPosition;
     private float stuckTime = 0f;
 
-    private static Animator anim;
+    private Animator anim;
     private NavMeshAgent nav;
     private int wayPointIndex;
     private HashIDs hash;
@@ -88,6 +88,7 @@ public class Skeleton_v2 : MonoBehaviour
    
 void Update(){
         nav.Resume();
+        stuckTime += Time.deltaTime;
 
         if (isObstacle)
         {
@@ -98,6 +99,8 @@ void Update(){
         }
         float angle = Vector3.Angle(direction, transform.forward); //player與自己面向的角度
         float distance = Vector3.Distance(transform.position, player.position); //player與自己距離
+        // Cleared every frame and set again only while attacking.
+        anim.SetBool(hash.attackBool, false);
 
         if(distance < NotisDistance && angle < NotisAngle && distance >= ChaseDistance){
             nav.speed = 0f;
@@ -105,7 +108,7 @@ void Update(){
         }else if (distance < ChaseDistance && distance >= AttackDistance){
             nav.speed = RunSpeed;
             Chasing();
-        }else if (direction.magnitude < AttackDistance){
+        }else if (distance < AttackDistance){
             anim.SetBool(hash.attackBool, true);
             nav.speed = 0f;
             Attacking();
@@ -224,7 +227,7 @@ void Update(){
     {
         if (Vector3.Distance(nav.destination, transform.position) < nav.stoppingDistance)
         {
-            travelTime += travelTime + Time.time;
+            travelTime += Time.deltaTime;
             if (travelTime >= patrolWaitTime)
             {
                 // After the final travel point the index returns to -1 and no destination is set,
@@ -257,9 +260,10 @@ void Update(){
         Ray rayRight = new Ray(transform.position, right);
         Ray rayLeft = new Ray(transform.position, left);
         RaycastHit hit;
-        Physics.Raycast(transform.position, forward, out hit); //測試用
         Physics.Raycast(transform.position, right, out hit);
         Physics.Raycast(transform.position, left, out hit);
+        // The forward ray is cast last, so hit tells whether the thing ahead is the terrain.
+        Physics.Raycast(transform.position, forward, out hit); //測試用
         isObstacle = Physics.Raycast(rayForward, rayMaxDistance);
         bool rightObstacle = Physics.Raycast(rayRight, rayMaxDistance);
         bool leftObstacle = Physics.Raycast(rayLeft, rayMaxDistance);
@@ -310,7 +314,7 @@ void Update(){
         {
             if (Vector3.Distance(lastPosition, transform.position) < 1f)
             {
-                nav.destination = transform.position - objForward.transform.position;
+                nav.destination = transform.position + (transform.position - objForward.transform.position);
                 print("back");
             }
             lastPosition = transform.position;

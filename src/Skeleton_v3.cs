@@ -48,11 +48,7 @@ public class Skeleton_v3 : MonoBehaviour {
 	public Transform[] TravelWayPoints;
 	private int wayPointIndex;
 	private int travelWayPointIndex = -1;
-	/// <summary>
-	/// Static, so every skeleton shares one Animator reference and the last one to run Awake wins
-	/// it. AnimatorSetup and the attack flag all drive that shared Animator.
-	/// </summary>
-	private static Animator anim;
+	private Animator anim;
 	private NavMeshAgent nav;
 	private HashIDs hash;
 	private AnimatorSetup animSetup;
@@ -93,9 +89,9 @@ public class Skeleton_v3 : MonoBehaviour {
 		if(!isDead){
 			// Resumed every frame while alive, because Staring and death stop the agent.
 			nav.Resume ();
+			stuckTime += Time.deltaTime;
 		if (isObstacle) {
-			// While blocked, this is the zero vector, so Angle and the attack test use a zero
-			// direction.
+			// While blocked, this is the zero vector, so Angle uses a zero direction.
 			playerDir = transform.position - transform.position;
 		} else {
 			playerDir = player.position - transform.position;
@@ -120,7 +116,7 @@ public class Skeleton_v3 : MonoBehaviour {
 				Staring ();
 			} else if (playerIceManDis < ChaseDistance && playerIceManDis >= AttackDistance) {
 				Chasing();
-			} else if (playerDir.magnitude < AttackDistance) {
+			} else if (playerIceManDis < AttackDistance) {
 				Attacking();
 			} else {
 				// Speed follows the part of the desired velocity along facing. For example, 1.0
@@ -256,9 +252,7 @@ public class Skeleton_v3 : MonoBehaviour {
 	
 	void Travel(){
 		if (Vector3.Distance (nav.destination, transform.position) < nav.stoppingDistance) {
-			// Crossing this arrival threshold adds Time.time to itself, so the wait is passed on
-			// the first frame after a couple of seconds of play.
-			travelTime += travelTime + Time.time;
+			travelTime += Time.deltaTime;
 			if (travelTime >= patrolWaitTime) {
 				if (travelWayPointIndex == TravelWayPoints.Length - 1) {
 					// After the last travel point, setting -1 returns control to patrol. The early
@@ -301,17 +295,17 @@ public class Skeleton_v3 : MonoBehaviour {
 		Ray lRay = new Ray(transform.position,RayRightPos);
 		Ray rRay = new Ray(transform.position,RayLeftPos);
 		RaycastHit hit;
-		Physics.Raycast(transform.position,fwd,out hit);
 		Physics.Raycast(transform.position,RayRightPos,out hit);
 		Physics.Raycast(transform.position,RayLeftPos,out hit);
+		Physics.Raycast(transform.position,fwd,out hit);
 		isObstacle = Physics.Raycast(fRay,rayMaxDistance);
 		bool isLeftObstacle = Physics.Raycast(lRay,rayMaxDistance);
 		bool isRightObstacle = Physics.Raycast(rRay,rayMaxDistance);
 	
 		Vector3 tempVec = new Vector3(0,0,0);
 		print (isRightObstacle+" "+isObstacle+" "+isLeftObstacle);
-	// hit holds the result of the last unbounded raycast; when that ray hits nothing, hit.collider
-	// is null and the avoidance is skipped.
+	// hit holds the result of the last unbounded raycast, the forward one; when it hits nothing,
+	// hit.collider is null and the avoidance is skipped.
 	if(hit.collider != null && hit.collider.gameObject != terrain){		
 		if(isObstacle || isLeftObstacle || isRightObstacle){
 			nav.Stop();
@@ -340,11 +334,10 @@ public class Skeleton_v3 : MonoBehaviour {
 		}
 	}
 		
-		// stuckTime is never increased in this class, so this block runs only if it is raised
-		// elsewhere.
+		// Every 10 s, a skeleton that moved less than 1 unit is sent away from its Forward marker.
 		if(stuckTime > 10){
 			if(Vector3.Distance(lastPosition,transform.position)<1){
-			nav.destination = transform.position - objForward.transform.position;
+			nav.destination = transform.position + (transform.position - objForward.transform.position);
 				print("back");
 			}
 		lastPosition = transform.position;

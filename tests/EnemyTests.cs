@@ -383,7 +383,7 @@ public class EnemyTests : SceneTest
         golemBody.AddComponent<Animator>();
         golemBody.AddComponent<NavMeshAgent>();
         Golem_t01 golem = golemBody.AddComponent<Golem_t01>();
-        golem.jumpState = 3;
+        golem.enabled = false;
         GameObject body = Skeleton(new Vector3(44, 0, -30), "Skeleton");
         Skeleton_v3 ske = body.AddComponent<Skeleton_v3>();
         ske.WayPoints = Points(new Vector3(0, 0, 20));
