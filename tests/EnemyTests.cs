@@ -204,6 +204,12 @@ public class EnemyTests : SceneTest
         Host.Step(2);
         Assert.False(j.isWall);
         Assert.False(body.useGravity);
+
+        AudioSource scream = justice.GetComponents<AudioSource>()[1];
+        j.Sound(1);
+        Assert.True(scream.isPlaying);
+        j.Sound(4);
+        Assert.False(scream.isPlaying);
     }
 
     static GameObject HashHolder()
@@ -259,6 +265,7 @@ public class EnemyTests : SceneTest
 
         player.transform.position = new Vector3(0, 0, -40);
         Host.Run(1);
+        Assert.False(anim.GetBool(hash.attackBool));
         Assert.Equal(new Vector3(-20, 0, 0), nav.destination);
         Assert.Equal(1.3f, nav.speed);
         Assert.True(anim.GetFloat(hash.speed) > 0.5f);
@@ -298,33 +305,73 @@ public class EnemyTests : SceneTest
         ske.myMode = (mode)2;
         Host.Run(11);
         Assert.DoesNotContain(nav.destination, ske.wayPoint.Select(w => w.position));
+        Assert.Equal(0, nav.destination.y);
 
         ske.isTravel = true;
         ske.travelTime = 0;
         ske.travelWayPoint = Points(new Vector3(0, 0, -30));
         Host.Step();
         Assert.Equal(new Vector3(0, 0, -30), nav.destination);
+        Vector3 here = body.transform.position;
+        ske.travelWayPoint = Points(here, here + new Vector3(0, 0, 3));
+        Host.Run(4.5f);
+        Near(here, body.transform.position, 0.6f);
     }
 
     [Fact]
-    public void SkeletonsTurnAtAnObstacleWhereTheyStand()
+    public void EachEnemyDrivesItsOwnAnimator()
+    {
+        GameObject player = Player(Vector3.zero);
+        HashIDs hash = HashHolder().GetComponent<HashIDs>();
+        Make("Golem", new Vector3(0, 0, 300), "IceMan");
+        var animators = new Animator[2][];
+        for (int pair = 0; pair < 2; pair++)
+        {
+            Vector3 at = new Vector3(0, 0, -200 * pair);
+            GameObject[] bodies = { Skeleton(at + new Vector3(2, 0, -2)), Skeleton(at + new Vector3(-2, 0, -2)),
+                Skeleton(at + new Vector3(2, 0, 2)), Skeleton(at + new Vector3(-2, 0, 2)) };
+            AITest_Animation ai = bodies[0].AddComponent<AITest_Animation>();
+            ai.player = player.transform;
+            ai.wayPoint = Points(bodies[0].transform.position);
+            Skeletion_normal normal = bodies[1].AddComponent<Skeletion_normal>();
+            normal.player = player.transform;
+            normal.isTravel = false;
+            normal.wayPoint = Points(bodies[1].transform.position);
+            bodies[2].AddComponent<Skeleton_v2>().WayPoints = Points(bodies[2].transform.position);
+            bodies[3].AddComponent<Skeleton_v3>().WayPoints = Points(bodies[3].transform.position);
+            animators[pair] = bodies.Select(b => b.GetComponent<Animator>()).ToArray();
+        }
+        Host.Step(2);
+        Assert.All(animators[0], a => Assert.True(a.GetBool(hash.attackBool)));
+        Assert.All(animators[1], a => Assert.False(a.GetBool(hash.attackBool)));
+    }
+
+    /// <summary>A normal, a v2 and a v3 skeleton at the places, each watching for obstacles, patrolling to a point at the offset.</summary>
+    static GameObject[] AvoidingSkeletons(Vector3[] places, Vector3 patrol)
     {
         Player(new Vector3(0, 0, -100));
         HashHolder();
         Make("Golem", new Vector3(0, 0, 300), "IceMan");
-        Vector3[] places = { new Vector3(-30, 0, 12), new Vector3(36, 0, -20), new Vector3(80, 0, 60) };
         GameObject[] bodies = places.Select(at => Skeleton(at)).ToArray();
         Skeletion_normal normal = bodies[0].AddComponent<Skeletion_normal>();
         normal.player = GameObject.FindWithTag("Player").transform;
         normal.isTravel = false;
         normal.Obstacle = true;
-        normal.wayPoint = Points(places[0] + new Vector3(0, 0, 50));
+        normal.wayPoint = Points(places[0] + patrol);
         Skeleton_v2 v2 = bodies[1].AddComponent<Skeleton_v2>();
-        v2.WayPoints = Points(places[1] + new Vector3(0, 0, 50));
+        v2.WayPoints = Points(places[1] + patrol);
         v2.UseObstacle = true;
         Skeleton_v3 v3 = bodies[2].AddComponent<Skeleton_v3>();
-        v3.WayPoints = Points(places[2] + new Vector3(0, 0, 50));
+        v3.WayPoints = Points(places[2] + patrol);
         v3.UseObstacle = true;
+        return bodies;
+    }
+
+    [Fact]
+    public void SkeletonsTurnAtAnObstacleWhereTheyStand()
+    {
+        Vector3[] places = { new Vector3(-30, 0, 12), new Vector3(36, 0, -20), new Vector3(80, 0, 60) };
+        GameObject[] bodies = AvoidingSkeletons(places, new Vector3(0, 0, 50));
         foreach (Vector3 at in places)
         {
             Box("Rock", at + new Vector3(0, 0, 2), 1, false);
@@ -337,6 +384,24 @@ public class EnemyTests : SceneTest
             Assert.True(bodies[i].transform.forward.x < -0.05f);
             Near(places[i], bodies[i].transform.position, 0.3f);
         }
+    }
+
+    [Fact]
+    public void SkeletonsTurnFromARockAheadIgnoreAFarPlayerAndBackAwayWhenStuck()
+    {
+        Vector3[] places = { new Vector3(-30, 0, 12), new Vector3(36, 0, -20), new Vector3(80, 0, 60) };
+        GameObject[] bodies = AvoidingSkeletons(places, Vector3.zero);
+        HashIDs hash = GameObject.FindWithTag("gameController").GetComponent<HashIDs>();
+        foreach (Vector3 at in places) Box("Rock", at + new Vector3(0, 0, 2), 1, false);
+        Host.Step();
+        Assert.All(bodies, b => Assert.True(b.transform.forward.x > 0.05f));
+        Assert.All(bodies.Skip(1), b => Assert.False(b.GetComponent<Animator>().GetBool(hash.attackBool)));
+
+        NavMeshAgent nav = bodies[0].GetComponent<NavMeshAgent>();
+        Transform forward = bodies[0].transform.Find("Forward");
+        for (int i = 0; i < 1100 && nav.destination == places[0]; i++) Host.Step();
+        Vector3 at0 = bodies[0].transform.position;
+        Near(at0 + (at0 - forward.position), nav.destination);
     }
 
     // A5
@@ -364,6 +429,7 @@ public class EnemyTests : SceneTest
 
         player.transform.position = new Vector3(0, 0, -100);
         Host.Run(2);
+        Assert.False(anim.GetBool(hash.attackBool));
         Assert.Equal(new Vector3(20, 0, 0), nav.destination);
         Assert.True(anim.GetFloat(hash.speed) > 0.5f);
         ske.GoTravel = true;
@@ -371,6 +437,22 @@ public class EnemyTests : SceneTest
         Assert.Equal(new Vector3(20, 0, 0), nav.destination);
         Host.Run(1);
         Assert.Equal(new Vector3(-20, 0, -20), nav.destination);
+    }
+
+    [Fact]
+    public void SkeletonV2WaitsAtEachTravelPoint()
+    {
+        Player(new Vector3(0, 0, -100));
+        HashHolder();
+        GameObject body = Skeleton(Vector3.zero);
+        Skeleton_v2 ske = body.AddComponent<Skeleton_v2>();
+        ske.WayPoints = Points(Vector3.zero);
+        ske.TravelWayPoints = Points(new Vector3(0, 0, 0.2f), new Vector3(0, 0, -20));
+        ske.GoTravel = true;
+        Host.Run(1.5f);
+        Assert.Equal(new Vector3(0, 0, 0.2f), body.GetComponent<NavMeshAgent>().destination);
+        Host.Run(1);
+        Assert.Equal(new Vector3(0, 0, -20), body.GetComponent<NavMeshAgent>().destination);
     }
 
     // A6
@@ -430,24 +512,24 @@ public class EnemyTests : SceneTest
         Golem_t01 golem = golemBody.AddComponent<Golem_t01>();
         golem.wayPoint = Points(new Vector3(-20, 0, 5), new Vector3(-25, 0, 5));
         golem.AttackMagic = Make("Spell", new Vector3(0, -50, 0));
-        golem.SoulBall = Make("Soul", new Vector3(0, 0, 1));
+        golem.SoulBall = Make("Soul", new Vector3(0, 2, 1));
         golem.LF = Make("LF", Vector3.zero, null, golemBody.transform).transform;
         golem.RF = Make("RF", Vector3.zero, null, golemBody.transform).transform;
         golem.UseIK = true;
         golem.AttackState = 0;
         golem.existTime = 1;
-        GameObject skeleton = Make("Ske", Vector3.zero, "Skeleton");
-        Make("Forward", new Vector3(0, 1, 1), null, skeleton.transform);
+        GameObject skeleton = Make("Ske", new Vector3(0, 2, 0), "Skeleton");
+        Make("Forward", new Vector3(0, 3, 1), null, skeleton.transform);
         Host.Run(1);
         Assert.Equal(new Vector3(-20, 0, 5), nav.destination);
 
         golemBody.transform.position = new Vector3(-8, 0, 0);
         Host.Step();
-        Assert.Equal(Vector3.zero, nav.destination);
+        Assert.Equal(new Vector3(0, 2, 0), nav.destination);
         Assert.Equal(3, nav.speed);
         Host.Run(1);
         GameObject spell = GameObject.Find("Spell(Clone)");
-        Assert.Equal(new Vector3(0, 1, 2), spell.transform.position);
+        Assert.Equal(new Vector3(0, 3, 2), spell.transform.position);
         Assert.True(anim.GetBool("Attack"));
         Host.Run(1.1f);
         Assert.False(spell);
@@ -475,6 +557,11 @@ public class EnemyTests : SceneTest
         Host.Step(2);
         Assert.Equal(3, golem.jumpState);
         Assert.True(anim.GetBool("isJump"));
+        golem.JumpLPos2 = golem.JumpRPos2 = Make("Landing", new Vector3(-30, 0, -30)).transform;
+        float before = Vector3.Distance(golemBody.transform.position, new Vector3(-30, 0, -30));
+        anim.SetFloat("HandWeight", 1);
+        Host.Step(10);
+        Assert.True(Vector3.Distance(golemBody.transform.position, new Vector3(-30, 0, -30)) < before - 0.1f);
     }
 
     // A8
