@@ -267,7 +267,7 @@ void Update(){
         isObstacle = Physics.Raycast(rayForward, rayMaxDistance);
         bool rightObstacle = Physics.Raycast(rayRight, rayMaxDistance);
         bool leftObstacle = Physics.Raycast(rayLeft, rayMaxDistance);
-        Vector3 neworld = new Vector3(0f, 0f, 0f);
+        Vector3 turnTarget = new Vector3(0f, 0f, 0f);
 
         print(leftObstacle + " " + isObstacle + " " + rightObstacle);
         if (hit.collider != null && hit.collider.gameObject != terrain)
@@ -279,34 +279,34 @@ void Update(){
                 {
                     if (rightObstacle && !leftObstacle)
                     {
-                        neworld = LeftForward.transform.position;
+                        turnTarget = LeftForward.transform.position;
                     }
                     else if (!rightObstacle && leftObstacle)
                     {
-                        neworld = RightForward.transform.position;
+                        turnTarget = RightForward.transform.position;
                     }
                     else if (rightObstacle && leftObstacle)
                     {
-                        neworld = BigRight.transform.position;
+                        turnTarget = BigRight.transform.position;
                     }
                     else
                     {
-                        neworld = RightForward.transform.position;
+                        turnTarget = RightForward.transform.position;
                     }
                 }
                 else
                 {
                     if (rightObstacle && !leftObstacle)
                     {
-                        neworld = LeftForward.transform.position;
+                        turnTarget = LeftForward.transform.position;
                     }
                     if (leftObstacle && !rightObstacle)
                     {
-                        neworld = RightForward.transform.position;
+                        turnTarget = RightForward.transform.position;
                     }
                 }
 
-                this.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(neworld - transform.position), 0.15f);
+                this.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(turnTarget - transform.position), 0.15f);
                 nav.Resume();
             }
         }

@@ -98,10 +98,9 @@ public class Skeleton_v3 : MonoBehaviour {
 		}
 		iceManDir = transform.position - IceMan.position;
 		float Angle = Vector3.Angle(playerDir,transform.forward);
-		// Despite the name, this is the skeleton-to-player distance. The bands are nested: stare
-		// in [ChaseDistance, NotisDistance) within the view angle, chase in [AttackDistance,
-		// ChaseDistance), attack below AttackDistance.
-		float playerIceManDis = Vector3.Distance(transform.position,player.position);
+		// The bands are nested: stare in [ChaseDistance, NotisDistance) within the view angle,
+		// chase in [AttackDistance, ChaseDistance), attack below AttackDistance.
+		float playerDistance = Vector3.Distance(transform.position,player.position);
 		// Cleared every frame, so the attack animation stays on only while Attacking keeps setting
 		// it.
 		anim.SetBool(hash.attackBool,false);
@@ -112,11 +111,11 @@ public class Skeleton_v3 : MonoBehaviour {
 			BeingAttack();
 		}
 		else if (!escape) {
-			if (playerIceManDis < NotisDistance && Angle < NotisAngle && playerIceManDis >= ChaseDistance) {
+			if (playerDistance < NotisDistance && Angle < NotisAngle && playerDistance >= ChaseDistance) {
 				Staring ();
-			} else if (playerIceManDis < ChaseDistance && playerIceManDis >= AttackDistance) {
+			} else if (playerDistance < ChaseDistance && playerDistance >= AttackDistance) {
 				Chasing();
-			} else if (playerIceManDis < AttackDistance) {
+			} else if (playerDistance < AttackDistance) {
 				Attacking();
 			} else {
 				// Speed follows the part of the desired velocity along facing. For example, 1.0
@@ -292,8 +291,8 @@ public class Skeleton_v3 : MonoBehaviour {
 		Vector3 RayLeftPos =objRayLeft.transform.position - transform.position;
 		Vector3 RayRightPos =objRayRight.transform.position - transform.position;
 		Ray fRay = new Ray(transform.position,fwd);
-		Ray lRay = new Ray(transform.position,RayRightPos);
-		Ray rRay = new Ray(transform.position,RayLeftPos);
+		Ray lRay = new Ray(transform.position,RayLeftPos);
+		Ray rRay = new Ray(transform.position,RayRightPos);
 		RaycastHit hit;
 		Physics.Raycast(transform.position,RayRightPos,out hit);
 		Physics.Raycast(transform.position,RayLeftPos,out hit);
@@ -302,33 +301,33 @@ public class Skeleton_v3 : MonoBehaviour {
 		bool isLeftObstacle = Physics.Raycast(lRay,rayMaxDistance);
 		bool isRightObstacle = Physics.Raycast(rRay,rayMaxDistance);
 	
-		Vector3 tempVec = new Vector3(0,0,0);
-		print (isRightObstacle+" "+isObstacle+" "+isLeftObstacle);
+		Vector3 turnTarget = new Vector3(0,0,0);
+		print (isLeftObstacle+" "+isObstacle+" "+isRightObstacle);
 	// hit holds the result of the last unbounded raycast, the forward one; when it hits nothing,
 	// hit.collider is null and the avoidance is skipped.
 	if(hit.collider != null && hit.collider.gameObject != terrain){		
 		if(isObstacle || isLeftObstacle || isRightObstacle){
 			nav.Stop();
 			if(isObstacle){
-				if(isLeftObstacle&&!isRightObstacle){
-					tempVec = LeftForward.transform.position;
-					}else if(!isLeftObstacle&&isRightObstacle){
-					tempVec = RightForward.transform.position;
+				if(isRightObstacle&&!isLeftObstacle){
+					turnTarget = LeftForward.transform.position;
+					}else if(!isRightObstacle&&isLeftObstacle){
+					turnTarget = RightForward.transform.position;
 					}else if(isLeftObstacle&&isRightObstacle){
-					tempVec = BigRight.transform.position;
+					turnTarget = BigRight.transform.position;
 					}else{
-					tempVec = RightForward.transform.position;
+					turnTarget = RightForward.transform.position;
 					}
 			}
 			else{
-					if(isLeftObstacle&&!isRightObstacle){
-						tempVec = LeftForward.transform.position;
-					}
 					if(isRightObstacle&&!isLeftObstacle){
-						tempVec = RightForward.transform.position;
+						turnTarget = LeftForward.transform.position;
+					}
+					if(isLeftObstacle&&!isRightObstacle){
+						turnTarget = RightForward.transform.position;
 					}
 			}
-			transform.rotation = Quaternion.Slerp (transform.rotation,Quaternion.LookRotation (tempVec-transform.position),0.15f);
+			transform.rotation = Quaternion.Slerp (transform.rotation,Quaternion.LookRotation (turnTarget-transform.position),0.15f);
 			nav.Resume();
 			
 		}
