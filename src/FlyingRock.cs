@@ -96,7 +96,6 @@ public class FlyingRock : MonoBehaviour {
 		// With mass 5 and speed 20 at 60 fps, curSpeed is about 0.333. Starting from rest toward a
 		// target straight ahead, the first frame gives about 0.067, and each later frame closes a
 		// fifth of the remaining gap to 0.333.
-		Vector3 steeringTarget = steering/mass;
-		return steeringTarget;
+		return steering/mass;
 	}
 }

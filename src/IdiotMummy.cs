@@ -97,10 +97,9 @@ public class IdiotMummy : MonoBehaviour
         if (pState.TriggerState == 3)//是區域觸發播放動畫
         {
             isFollow = false;
-            Vector3 moveDirection = new Vector3(273.166f, 28.361f, 350.008f);
             // The position is pinned to a fixed world spot every frame of state 3, so it cannot
             // drift during the scene.
-            transform.position = moveDirection;
+            transform.position = new Vector3(273.166f, 28.361f, 350.008f);
             Vector3 slerpTarget = GameObject.Find("SuicideMummyZone/MummySuicide").transform.position - transform.position;//木乃伊的位置改變體他扭捏(方向)
             slerpTarget.y = 0;
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(slerpTarget), 0.1f);

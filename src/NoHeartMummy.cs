@@ -79,8 +79,7 @@ public class NoHeartMummy : MonoBehaviour {
 		// the object found by path every frame and stops.
 		if (pState.TriggerState == 3){
 			isFollow = false;
-			Vector3 SuPos = new Vector3(278.815f, 28.361f, 347.278f);
-			transform.position = SuPos;
+			transform.position = new Vector3(278.815f, 28.361f, 347.278f);
 			//Rotation
 			Vector3 dir1 = GameObject.Find("SuicideMummyZone/MummySuicide").transform.position - transform.position;
             dir1.y = 0; //This allow the Mummy only rotate in (Y Rotation) 

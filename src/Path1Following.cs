@@ -61,7 +61,6 @@ public class Path1Following : MonoBehaviour {
 		desiredVelocity.Normalize();
 		desiredVelocity *= curSpeed;
 		Vector3 steering = desiredVelocity - curVelocity;
-		Vector3 steeringTarget = steering/mass;
-		return steeringTarget;
+		return steering/mass;
 	}
 }

@@ -57,7 +57,6 @@ public class Path2Following : MonoBehaviour {
 		desiredVelocity.Normalize();
 		desiredVelocity *= curSpeed;
 		Vector3 steering = desiredVelocity - curVelocity;
-		Vector3 steeringTarget = steering/mass;
-		return steeringTarget;
+		return steering/mass;
 	}
 }

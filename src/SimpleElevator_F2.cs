@@ -10,8 +10,7 @@ public class SimpleElevator_F2 : MonoBehaviour
 	void Start () 
     {
         // Requires an object named TrapFloor holding a SimpleElevator2F in the scene.
-        GameObject mainVar = GameObject.Find("TrapFloor");
-        main = mainVar.GetComponent<SimpleElevator2F>();
+        main = GameObject.Find("TrapFloor").GetComponent<SimpleElevator2F>();
 	}
 
     void OnTriggerEnter(Collider hit)

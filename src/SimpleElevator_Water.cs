@@ -11,8 +11,7 @@ public class SimpleElevator_Water : MonoBehaviour
     {
         // Requires an object named TrapFloor holding a SimpleElevator2F in the scene, or main
         // stays unusable.
-        GameObject mainVar = GameObject.Find("TrapFloor");
-        main = mainVar.GetComponent<SimpleElevator2F>();
+        main = GameObject.Find("TrapFloor").GetComponent<SimpleElevator2F>();
 	}
 
     void OnTriggerEnter(Collider hit)

@@ -152,7 +152,7 @@ public class TombTransform : MonoBehaviour
 			talk=MainSpeak[MainSpeakIndex];
 			
 			// Each line stays 0.3 seconds per character, e.g. a 10-character line stays 3 seconds.
-			if(SpeakTime>=(float)MainSpeak[MainSpeakIndex].Length*0.3f)
+			if(SpeakTime>=MainSpeak[MainSpeakIndex].Length*0.3f)
 			{
 				MainSpeakIndex++;
 				SpeakTime=0;
@@ -170,7 +170,7 @@ public class TombTransform : MonoBehaviour
 			isSpeak=true;
 			SpeakTime+=Time.deltaTime;
 			talk=MainAnswer[MainAnswerIndex];
-			if(SpeakTime>=(float)MainAnswer[MainAnswerIndex].Length*0.3f)
+			if(SpeakTime>=MainAnswer[MainAnswerIndex].Length*0.3f)
 			{
 				isSpeak=false;
 				isButtonPressed=false;
@@ -230,7 +230,7 @@ public class TombTransform : MonoBehaviour
 			// exact.
 			AnswerTime+=Time.deltaTime;
 			setgui.DrawBox(new Rect(400,50,500,40),Color.white,MummyAnswer[MummyAnsIndex]);
-			if(AnswerTime>=(float)MummyAnswer[MummyAnsIndex].Length*0.3f)
+			if(AnswerTime>=MummyAnswer[MummyAnsIndex].Length*0.3f)
 			{
 				isPlayerAsk=false;
 				AnswerTime=0;

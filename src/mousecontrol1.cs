@@ -119,8 +119,7 @@ public class mousecontrol1 : MonoBehaviour
         Vector3 src = player.transform.position + new Vector3(0, player.transform.localScale.y / 1.0f, 0),
              dst = player.transform.position + new Vector3(0, player.transform.localScale.y / 1.0f, 0) - transform.position, dstN = dst.normalized;
         // The check reaches back from the player to the camera's orbit distance.
-        float thisy = distance;
-        src -= thisy * dstN;
+        src -= distance * dstN;
 
         Debug.DrawLine(player.transform.position + new Vector3(0, player.transform.localScale.y / 1.0f, 0), src, Color.red);
 
