@@ -55,7 +55,7 @@ public class IdiotMummy : MonoBehaviour
             moveDirection.y = 0;
 
             //重定位方向 -> 0.1(数值越小，Slerp速度越慢)
-            Vector3 slerpTarget = player.transform.position - transform.position;
+            Vector3 toPlayer = player.transform.position - transform.position;
 
             // A fixed factor of 0.1 per frame means the turn rate depends on the frame rate.
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(moveDirection), 0.1f);
@@ -71,7 +71,7 @@ public class IdiotMummy : MonoBehaviour
             else
             {
                 //将moveDirection 投影到转向法线上的向量来评估角色是否想要向前移动或旋转位置
-                Speed = Vector3.Project(slerpTarget, transform.forward).magnitude;
+                Speed = Vector3.Project(toPlayer, transform.forward).magnitude;
                 // Speed is the distance projected onto the facing direction, so it slows while
                 // closing in. For example, 6 units straight ahead moves it 6 units/s, and at the
                 // 3-unit StopDistance that drops to 3 units/s.

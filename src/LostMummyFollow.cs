@@ -63,7 +63,7 @@ public class LostMummyFollow : MonoBehaviour
                 moveDirection.y = 0;
 
                 //重定位方向 -> 0.1(数值越小，Slerp速度越慢)
-                Vector3 slerpTarget = player.transform.position - transform.position;
+                Vector3 toPlayer = player.transform.position - transform.position;
 
                 transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(moveDirection), 0.1f);
                 if (Vector3.Distance(player.transform.position, transform.position) > RepositionDistance)
@@ -78,7 +78,7 @@ public class LostMummyFollow : MonoBehaviour
                 else
                 {
                     //将moveDirection 投影到转向法线上的向量来评估角色是否想要向前移动或旋转位置
-                    Speed = Vector3.Project(slerpTarget, transform.forward).magnitude;
+                    Speed = Vector3.Project(toPlayer, transform.forward).magnitude;
                     transform.position = Vector3.MoveTowards(transform.position, player.transform.position, Speed * Time.deltaTime);
                     //设置他的Speed变化
                 }

@@ -51,7 +51,7 @@ public class NoHeartMummy : MonoBehaviour {
             dir.y = 0; //This allow the Mummy only rotate in (Y Rotation) 
             
             // Unlike dir, this keeps the height difference, and it is only used to work out speed.
-            Vector3 distant = player.transform.position - transform.position;
+            Vector3 toPlayer = player.transform.position - transform.position;
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir), 0.1f);
 			
 			// If the player is too far away the mummy jumps to Reposition. Inside StopDistance it
@@ -63,7 +63,7 @@ public class NoHeartMummy : MonoBehaviour {
 			}else if(Vector3.Distance(player.transform.position, transform.position) < StopDistance){
 				Speed = 0;
 			}else{
-				Speed = Vector3.Project(distant, transform.forward).magnitude;
+				Speed = Vector3.Project(toPlayer, transform.forward).magnitude;
 				//Movement
 				transform.position = Vector3.MoveTowards(transform.position, player.transform.position, Speed * Time.deltaTime);
 			}

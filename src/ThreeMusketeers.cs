@@ -55,12 +55,12 @@ public class ThreeMusketeers : MonoBehaviour {
         if (isFollow)
         {
             
-            // dist is flattened so LookRotation only yaws the mummy; C keeps the height difference
-            // for the speed.
+            // dist is flattened so LookRotation only yaws the mummy; toPlayer keeps the height
+            // difference for the speed.
             Vector3 dist = player.transform.position - transform.position;
             dist.y = 0f;
 
-            Vector3 C = player.transform.position - transform.position;
+            Vector3 toPlayer = player.transform.position - transform.position;
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dist), 0.1f);
 
             // Three distance bands. Beyond RepositionDistance the mummy teleports, if allowed;
@@ -83,7 +83,7 @@ public class ThreeMusketeers : MonoBehaviour {
                 // Speed is the length of the player offset along the mummy's facing, so when the
                 // mummy faces the player it equals the distance. At 8 units it walks 8 units per
                 // second and slows as it closes in.
-                Speed = Vector3.Project(C, transform.forward).magnitude;
+                Speed = Vector3.Project(toPlayer, transform.forward).magnitude;
                 transform.position = Vector3.MoveTowards(transform.position, player.transform.position, Speed * Time.deltaTime);
             }
 
