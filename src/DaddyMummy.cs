@@ -57,10 +57,10 @@ public class DaddyMummy : MonoBehaviour {
 			if(Vector3.Distance(transform.position,new Vector3 (370f, 6.291f, 320.6f))>3){
 				ran = StartPos;
 			}
-			Vector3 pp = ran - transform.position;
-			pp.y = 0;
+			Vector3 wanderDir = ran - transform.position;
+			wanderDir.y = 0;
 			speed = 1.5f;
-			transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.LookRotation (pp), 0.3f); 
+			transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.LookRotation (wanderDir), 0.3f); 
 			transform.position = Vector3.MoveTowards (transform.position, ran, speed * Time.deltaTime);
 				
 				
@@ -81,9 +81,9 @@ public class DaddyMummy : MonoBehaviour {
 						WayPointIndex = 0;
 					}
 				}
-				Vector3 ppp = WayPoint [WayPointIndex].position - transform.position;
-				ppp.y = 0;
-				transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.LookRotation (ppp), 0.3f); 
+				Vector3 wayPointDir = WayPoint [WayPointIndex].position - transform.position;
+				wayPointDir.y = 0;
+				transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.LookRotation (wayPointDir), 0.3f); 
 				transform.position = Vector3.MoveTowards (transform.position, WayPoint [WayPointIndex].position, speed * Time.deltaTime);
 			}
 			}
@@ -104,15 +104,15 @@ public class DaddyMummy : MonoBehaviour {
 			if(Vector3.Distance(transform.position,new Vector3 (370f, 6.291f, 320.6f))>3){
 				ran = StartPos;
 			}
-        	Vector3 p = ran - transform.position;
-        	p.y = 0;
+        	Vector3 wanderDir = ran - transform.position;
+        	wanderDir.y = 0;
         	// Speed scales with how much of the remaining offset lies ahead, plus SpeedOffset, so
         	// the character slows as it nears or turns away.
-        	speed = Vector3.Project (p, transform.forward).magnitude + SpeedOffset;  
+        	speed = Vector3.Project (wanderDir, transform.forward).magnitude + SpeedOffset;  
 			
 			// Skipped at zero offset, because LookRotation needs a nonzero direction.
-			if(p != Vector3.zero){     
-        	transform.rotation = Quaternion.Slerp(transform.rotation,Quaternion.LookRotation(p),0.3f);
+			if(wanderDir != Vector3.zero){     
+        	transform.rotation = Quaternion.Slerp(transform.rotation,Quaternion.LookRotation(wanderDir),0.3f);
 			}
 			transform.position = Vector3.MoveTowards (transform.position, ran, speed * Time.deltaTime);
 		}

@@ -280,18 +280,18 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void ResetPosition()//角色復活寫在這邊
     {
-        GameObject[] go = GameObject.FindGameObjectsWithTag("resetPoint");//找到地圖中所有用標籤"resetPoint"做的重生點
-        // At least one object must be tagged resetPoint, or go[0] throws. Ties keep the earlier
-        // index because the comparison is strictly less.
-        float a = Vector3.Distance(player.transform.position, go[0].transform.position);
+        GameObject[] resetPoints = GameObject.FindGameObjectsWithTag("resetPoint");//找到地圖中所有用標籤"resetPoint"做的重生點
+        // At least one object must be tagged resetPoint, or resetPoints[0] throws. Ties keep the
+        // earlier index because the comparison is strictly less.
+        float nearestDistance = Vector3.Distance(player.transform.position, resetPoints[0].transform.position);
         int index = 0;
-        for (int i = 0; i < go.Length; ++i)
+        for (int i = 0; i < resetPoints.Length; ++i)
         {
-            float b = Vector3.Distance(player.transform.position, go[i].transform.position);
-            if (b < a)
+            float distance = Vector3.Distance(player.transform.position, resetPoints[i].transform.position);
+            if (distance < nearestDistance)
             {
                 index = i;
-                a = b;
+                nearestDistance = distance;
             }
         }
         pState.isDead = false;
@@ -299,7 +299,7 @@ public class GameController : MonoBehaviour
         // The animator flag is cleared along with the state, so the death pose does not stay after
         // moving.
         player.GetComponent<Animator>().SetBool("Death", false);
-        player.transform.position = go[index].transform.position;
+        player.transform.position = resetPoints[index].transform.position;
         // Resetting heightDistance stops the respawn from counting as a long fall.
         pState.heightDistance = 0;
     }

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class GarbageBack : MonoBehaviour {
 
-    GarbegeDropping g;
+    GarbegeDropping dropping;
 
     GameObject hand;
 
 	void Start ()
     {
-        g = GameObject.Find("StoneCorner2/point").GetComponent<GarbegeDropping>();
+        dropping = GameObject.Find("StoneCorner2/point").GetComponent<GarbegeDropping>();
         hand = GameObject.Find("StoneCorner2/GarbageDropper/Dropper/hand");
 
     }
@@ -18,7 +18,7 @@ public class GarbageBack : MonoBehaviour {
         // Only the dropper's hand clears the throw.
         if (hit.gameObject == hand)
         {
-            g.throwOut = false;
+            dropping.throwOut = false;
         }
     }
 }

@@ -5,16 +5,16 @@ using UnityEngine;
 /// </summary>
 public class IdiotLoad : MonoBehaviour
 {
-    private static IdiotLoad tm;
+    private static IdiotLoad instance;
     
     void Awake()
     {
         DontDestroyOnLoad(this);//場景轉換，卻捨不得跟遊戲物件說掰掰
         // The first instance becomes the survivor. Later copies from reloaded scenes destroy
         // themselves.
-        if (tm == null)
+        if (instance == null)
         {
-            tm = this;
+            instance = this;
         }
         else
         {

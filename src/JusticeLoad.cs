@@ -5,16 +5,16 @@ using UnityEngine;
 /// </summary>
 public class JusticeLoad : MonoBehaviour
 {
-    private static JusticeLoad tm;
+    private static JusticeLoad instance;
     
     void Awake()
     {
         DontDestroyOnLoad(this);//場景轉換，卻捨不得跟遊戲物件說掰掰
         // The first instance is kept. Any duplicate that arrives with a newly loaded scene
         // destroys itself.
-        if (tm == null)
+        if (instance == null)
         {
-            tm = this;
+            instance = this;
         }
         else
         {

@@ -10,23 +10,23 @@ public class LeaveCourtTrigger : MonoBehaviour {
     public GameObject BadLuck_rest;
     public GameObject Judge_rest;
     public GameObject Victim;
-	BadLuckMummy B;
-    JudgeMummy J;
-    VictimMummy V;
+	BadLuckMummy badLuck;
+    JudgeMummy judge;
+    VictimMummy victim;
 
 	// Use this for initialization
 	void Start () {
-		B = BadLuck_rest.GetComponent<BadLuckMummy>();
-        J = Judge_rest.GetComponent<JudgeMummy>();
-        V = Victim.GetComponent<VictimMummy>();
+		badLuck = BadLuck_rest.GetComponent<BadLuckMummy>();
+        judge = Judge_rest.GetComponent<JudgeMummy>();
+        victim = Victim.GetComponent<VictimMummy>();
 	}
 
     void OnTriggerEnter(Collider hit)
     {
         if (hit.tag == "Player")
         {
-            print(B.isTrigger && J.isTrigger && V.isTrigger);
-            if (B.isTrigger && J.isTrigger && V.isTrigger)
+            print(badLuck.isTrigger && judge.isTrigger && victim.isTrigger);
+            if (badLuck.isTrigger && judge.isTrigger && victim.isTrigger)
             {
                 LeaveWall.SetActive(true);
             }

@@ -373,8 +373,8 @@ public class LostMummy : MonoBehaviour {
         ICircleIndex = 0;
       }
     }
-		Vector3 Idienter = transform.position-Idiot.transform.position;
-		Idiot.transform.rotation = Quaternion.Slerp(Idiot.transform.rotation,Quaternion.LookRotation(Idienter),0.5f);
+		Vector3 IdiotToCenter = transform.position-Idiot.transform.position;
+		Idiot.transform.rotation = Quaternion.Slerp(Idiot.transform.rotation,Quaternion.LookRotation(IdiotToCenter),0.5f);
     Idiot.transform.position = Vector3.MoveTowards(Idiot.transform.position,CirclePoint[ICircleIndex].position,ISpeed*Time.deltaTime);
 	}
 	void JCircleAround(){
@@ -386,8 +386,8 @@ public class LostMummy : MonoBehaviour {
         JCircleIndex = 0;
       }
     }
-		Vector3 Jenter = transform.position-Justice.transform.position;
-		Justice.transform.rotation = Quaternion.Slerp(Justice.transform.rotation,Quaternion.LookRotation(Jenter),0.5f);
+		Vector3 JusticeToCenter = transform.position-Justice.transform.position;
+		Justice.transform.rotation = Quaternion.Slerp(Justice.transform.rotation,Quaternion.LookRotation(JusticeToCenter),0.5f);
     Justice.transform.position = Vector3.MoveTowards(Justice.transform.position,CirclePoint[JCircleIndex].position,JSpeed*Time.deltaTime);
 	}
 	void NCircleAround(){
@@ -400,8 +400,8 @@ public class LostMummy : MonoBehaviour {
       }
     }
 
-		Vector3 NoHenter = transform.position-NoHeart.transform.position;
-		NoHeart.transform.rotation = Quaternion.Slerp(NoHeart.transform.rotation,Quaternion.LookRotation(NoHenter),0.5f);
+		Vector3 NoHeartToCenter = transform.position-NoHeart.transform.position;
+		NoHeart.transform.rotation = Quaternion.Slerp(NoHeart.transform.rotation,Quaternion.LookRotation(NoHeartToCenter),0.5f);
 
     NoHeart.transform.position = Vector3.MoveTowards(NoHeart.transform.position,CirclePoint[NCircleIndex].position,NSpeed*Time.deltaTime);
 	}
@@ -416,7 +416,7 @@ public class LostMummy : MonoBehaviour {
 	void OnGUI(){
 		Rect Up = new Rect(Screen.width*0.33333333f,10,500,50);
 		Rect Down =new Rect(Screen.width*0.33333333f,Screen.height*0.9f,500,50);
-		Rect Aang = new Rect(Screen.width*(3f/7f),Screen.height*(2f/5f),300,40);
+		Rect AnswerBox = new Rect(Screen.width*(3f/7f),Screen.height*(2f/5f),300,40);
     if(isSpeak == true){
       if(State == 2){
         // State 2 dialogue switches between the top and bottom boxes according to which line is
@@ -448,20 +448,20 @@ public class LostMummy : MonoBehaviour {
 		}
     if(isPlayerAns == true){
       // States 3, 4 and 8 all offer the same "take you home" answer, which leads to State 5.
-      if((State == 3 || State == 8) && GUISet.DrawButton(Aang, PlayerAns[2])){
+      if((State == 3 || State == 8) && GUISet.DrawButton(AnswerBox, PlayerAns[2])){
         State = 5;
         isPlayerAns = false;
         isSpeak = true;
 
       }
-      if(State == 4 && GUISet.DrawButton(Aang,PlayerAns[2])){
+      if(State == 4 && GUISet.DrawButton(AnswerBox,PlayerAns[2])){
         State = 5;
         isPlayerAns = false;
         isSpeak = true;
       }
       // The button shows PlayerAnsIndex, which is set to 3 after the first happy line, and each
       // press goes on to the next answer.
-      if(State == 5 && GUISet.DrawButton(Aang,PlayerAns[PlayerAnsIndex])){
+      if(State == 5 && GUISet.DrawButton(AnswerBox,PlayerAns[PlayerAnsIndex])){
         isPlayerAns = false;
         isSpeak = true;
         PlayerAnsIndex++; 

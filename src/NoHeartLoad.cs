@@ -6,12 +6,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public class NoHeartLoad : MonoBehaviour {
-    static NoHeartLoad tm;
+    static NoHeartLoad instance;
 
     void Awake(){
         DontDestroyOnLoad(this);
-        if (tm == null){
-            tm = this;
+        if (instance == null){
+            instance = this;
         }else{
             Destroy(gameObject);
         }

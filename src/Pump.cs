@@ -15,7 +15,7 @@ public class Pump : MonoBehaviour
 	int count;
 	float fra=0.1f;
 	bool isCall;
-	Quaternion tmp;
+	Quaternion gearTarget;
 	bool isOnTop;
 	Vector3 StartPos;
 
@@ -34,12 +34,12 @@ public class Pump : MonoBehaviour
 		if(count>10)
 		{
 			count=0;
-			tmp=BackPos.rotation;
+			gearTarget=BackPos.rotation;
 		}
 		else
-			tmp=Quaternion.Lerp(BackPos.transform.rotation,ReachPos.transform.rotation,fra*count);
+			gearTarget=Quaternion.Lerp(BackPos.transform.rotation,ReachPos.transform.rotation,fra*count);
 		
-		Gear.transform.rotation=Quaternion.Lerp(Gear.transform.rotation,tmp,fra);
+		Gear.transform.rotation=Quaternion.Lerp(Gear.transform.rotation,gearTarget,fra);
 
 		// JumpOn is started once per press: its first step clears isOnTop.
 		if(isOnTop)
