@@ -51,8 +51,8 @@ public class CrazyMummy : MonoBehaviour
 	{
 		// Angle between facing and the direction to the player; under 150 degrees counts as in
 		// view, so only a player almost directly behind is ignored.
-		float angel=Vector3.Angle(player.transform.position-transform.position,transform.forward);
-		if(Vector3.Distance(transform.position,player.transform.position)<4&&angel<150)
+		float angle=Vector3.Angle(player.transform.position-transform.position,transform.forward);
+		if(Vector3.Distance(transform.position,player.transform.position)<4&&angle<150)
 		{
 			nav.destination=player.transform.position;
 			// Talking starts only past this x position, so the inmate can chase the player without

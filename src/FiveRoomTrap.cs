@@ -12,7 +12,7 @@ public class FiveRoomTrap : MonoBehaviour {
 	private float ranTime = 0.0f;
 	public bool PlayerOn = false;
 	private GameObject player;
-	private Vector3 curDir;
+	private Vector3 playerPos;
 	
 	// Use this for initialization
 	void Start () {
@@ -41,10 +41,10 @@ public class FiveRoomTrap : MonoBehaviour {
 				// Only the player's height is set to the platform's each frame, so they can still
 				// move across it while it travels.
 				if(PlayerOn == true){
-					curDir.x = player.transform.position.x;
-					curDir.z = player.transform.position.z;
-					curDir.y = transform.position.y;
-					player.transform.position = curDir;
+					playerPos.x = player.transform.position.x;
+					playerPos.z = player.transform.position.z;
+					playerPos.y = transform.position.y;
+					player.transform.position = playerPos;
 				}
 			}	
 		}
@@ -58,10 +58,10 @@ public class FiveRoomTrap : MonoBehaviour {
 					ranTime = Random.Range(3,11);
 				}
 				if(PlayerOn == true){
-					curDir.x = player.transform.position.x;
-					curDir.z = player.transform.position.z;
-					curDir.y = transform.position.y;
-					player.transform.position = curDir;
+					playerPos.x = player.transform.position.x;
+					playerPos.z = player.transform.position.z;
+					playerPos.y = transform.position.y;
+					player.transform.position = playerPos;
 				}
 			}		
 		}

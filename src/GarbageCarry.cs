@@ -5,7 +5,7 @@ public class GarbageCarry : MonoBehaviour {
     GameObject player;
     public bool carry;
 
-    Vector3 curV;
+    Vector3 playerPos;
 
     void Start ()
     {
@@ -16,11 +16,11 @@ public class GarbageCarry : MonoBehaviour {
     {
         if (carry)
         {
-            curV = transform.position;
-            curV.y = transform.position.y + 2;
+            playerPos = transform.position;
+            playerPos.y = transform.position.y + 2;
             // While carried, the player is held 2 units above the hand every frame, overriding
             // physics movement.
-            player.transform.position = curV;
+            player.transform.position = playerPos;
         }
     }
 

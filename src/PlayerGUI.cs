@@ -34,16 +34,16 @@ public class PlayerGUI: MonoBehaviour {
 		style.normal.textColor = Color.white;
 		style.wordWrap = true;
 		Rect position = new Rect(Screen.width*(1f/3), Screen.height*0.9f, 500, 50);
-		Rect UpperP = new Rect(Screen.width*(1f/3), 70, 500, 50);
-		Rect UnderP = new Rect(Screen.width*(1f/3), 10, 500, 50);
+		Rect UnderP = new Rect(Screen.width*(1f/3), 70, 500, 50);
+		Rect UpperP = new Rect(Screen.width*(1f/3), 10, 500, 50);
 		if(Motion == 0){
             if(pos == 2){
                 DrawBox(position, Color.white, talk);
             } 
 			if(pos == 0){
-				DrawBox(UnderP, Color.white, talk);
-			}else if(pos == 1){
 				DrawBox(UpperP, Color.white, talk);
+			}else if(pos == 1){
+				DrawBox(UnderP, Color.white, talk);
 			}
 		}
 

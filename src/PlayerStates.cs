@@ -15,7 +15,7 @@ using UnityEngine.SceneManagement;
 public class PlayerStates : MonoBehaviour {
 
     private int FreezeState;
-    private Rigidbody ridi;
+    private Rigidbody rigi;
     private Animator anim;
     private UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter tpc;
     private PlayerSceneChange SChange;
@@ -65,7 +65,7 @@ public class PlayerStates : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         anim = GetComponent<Animator>();
-        ridi = GetComponent<Rigidbody>();
+        rigi = GetComponent<Rigidbody>();
         tpc = GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>();
         SChange = GetComponent<PlayerSceneChange>();
         // Both sources are added to the player at run time and are fully 3D between 8 and 15
@@ -125,7 +125,7 @@ public class PlayerStates : MonoBehaviour {
     {
         if (beUnderWater)
         {
-            ridi.AddForce(Vector3.up * WaterUpForce);
+            rigi.AddForce(Vector3.up * WaterUpForce);
         }
     }
 
@@ -135,17 +135,17 @@ public class PlayerStates : MonoBehaviour {
         if (FreezeState == 10)
         {
             print("freeze");
-            ridi.constraints = RigidbodyConstraints.FreezeAll; 
+            rigi.constraints = RigidbodyConstraints.FreezeAll; 
             return;
         }
 
         if(FreezeState == 0)
         {
             // Enable the player
-            ridi.constraints = RigidbodyConstraints.None;
+            rigi.constraints = RigidbodyConstraints.None;
         }
 
-        ridi.constraints = RigidbodyConstraints.FreezeRotation; //鎖定玩家
+        rigi.constraints = RigidbodyConstraints.FreezeRotation; //鎖定玩家
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class PlayerStates : MonoBehaviour {
         FirstPerCam.GetComponent<Camera>().depth = 1;
         isCameraLook = true;
         cameraTarget = target;
-        ridi.constraints = RigidbodyConstraints.FreezeAll;
+        rigi.constraints = RigidbodyConstraints.FreezeAll;
     }
 
     public void LookReturn()
@@ -178,10 +178,10 @@ public class PlayerStates : MonoBehaviour {
         isCameraLook = false;
         FirstPerCam.transform.rotation = transform.rotation;
         FirstPerCam.GetComponent<Camera>().depth = -1;
-        ridi.constraints = RigidbodyConstraints.None;
+        rigi.constraints = RigidbodyConstraints.None;
         // The last assignment wins: the body ends free to move but not to rotate, the state that
         // all three Back calls restore.
-        ridi.constraints = RigidbodyConstraints.FreezeRotation; //鎖定玩家
+        rigi.constraints = RigidbodyConstraints.FreezeRotation; //鎖定玩家
     }
 
     public float ZoomTo(Vector3 target, float speed)
@@ -192,7 +192,7 @@ public class PlayerStates : MonoBehaviour {
         zoomTarget = target;
         zoomSpeed = speed;
         StartTime = Time.time;
-        ridi.constraints = RigidbodyConstraints.FreezeAll;
+        rigi.constraints = RigidbodyConstraints.FreezeAll;
         return fracJourney;
     }
 
@@ -205,8 +205,8 @@ public class PlayerStates : MonoBehaviour {
         FirstPerCam.GetComponent<Camera>().depth = -1;
         FirstPerCam.transform.position = FirstCamPos.position;
         isZoom = 0;
-        ridi.constraints = RigidbodyConstraints.None;
-        ridi.constraints = RigidbodyConstraints.FreezeRotation; //鎖定玩家
+        rigi.constraints = RigidbodyConstraints.None;
+        rigi.constraints = RigidbodyConstraints.FreezeRotation; //鎖定玩家
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ public class PlayerStates : MonoBehaviour {
         CamMoveNewPos = p;
         CamMoveNewRot = q;
         CamMove = true;
-        ridi.constraints = RigidbodyConstraints.FreezeAll;
+        rigi.constraints = RigidbodyConstraints.FreezeAll;
     }
 
     public void CamMoveBack()
@@ -231,8 +231,8 @@ public class PlayerStates : MonoBehaviour {
         FirstPerCam.transform.position = FirstCamPos.position;
         print(FirstPerCam.transform.localPosition);
         FirstPerCam.transform.rotation = transform.rotation;
-        ridi.constraints = RigidbodyConstraints.None;
-        ridi.constraints = RigidbodyConstraints.FreezeRotation;
+        rigi.constraints = RigidbodyConstraints.None;
+        rigi.constraints = RigidbodyConstraints.FreezeRotation;
     }
 
     /// <summary>

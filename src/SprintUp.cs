@@ -25,7 +25,7 @@ public class SprintUp : MonoBehaviour
     private bool ReturnMove = false;
     private float StopTime;
     public float StopWaitTime;
-    Vector3 curVelocity;
+    Vector3 playerPos;
 
     public float speed = 1f;
     public float PushForce = 2f; 
@@ -64,10 +64,10 @@ public class SprintUp : MonoBehaviour
 
             // Only the height is taken from the trap, so the player rises with it while keeping
             // their x and z.
-            curVelocity = transform.position;
-            curVelocity.x = player.transform.position.x;
-            curVelocity.z = player.transform.position.z;
-            player.transform.position = curVelocity;
+            playerPos = transform.position;
+            playerPos.x = player.transform.position.x;
+            playerPos.z = player.transform.position.z;
+            player.transform.position = playerPos;
         }
        
 	if (sprint)
@@ -98,13 +98,13 @@ public class SprintUp : MonoBehaviour
                 TopSprint.transform.position = Vector3.MoveTowards(TopSprint.transform.position, ForwardPosition.position, speed * Time.deltaTime);
 
                 //第3次修正 只要做出往前的"趨勢"就好了
-                curVelocity = TopSprint.transform.position;
-                curVelocity.x = player.transform.position.x;
-                curVelocity.y = player.transform.position.y;
+                playerPos = TopSprint.transform.position;
+                playerPos.x = player.transform.position.x;
+                playerPos.y = player.transform.position.y;
                 // Offsets the player half a unit on z behind the moving wall each frame, giving
                 // only a forward push rather than an exact follow.
-                curVelocity.z -= 0.5f;
-                player.transform.position = curVelocity;
+                playerPos.z -= 0.5f;
+                player.transform.position = playerPos;
             }	
 	    }
 

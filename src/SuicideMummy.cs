@@ -20,7 +20,7 @@ public class SuicideMummy : MonoBehaviour
 		/// Holds the starting walk speed, so Speed can be put back after the states that set it to
 		/// 0 or 20.
 		/// </summary>
-		private float tmpSpeed;
+		private float startSpeed;
 		/// <summary>
 		/// Path state: 0 goes to the first waypoint and waits for the speech, 1 runs at speed 20 up
 		/// to waypoint 2, 2 plays the death pose for 3 seconds, 3 walks the rest of the path, and 4
@@ -89,7 +89,7 @@ public class SuicideMummy : MonoBehaviour
 			DeathState = Animator.StringToHash("Base Layer.deah");
 			AnimWeight = Animator.StringToHash("FootAnimWeight");
 			DeathEnd = Animator.StringToHash("DeathEnd");
-			tmpSpeed = Speed;
+			startSpeed = Speed;
 
 			justic = GameObject.FindGameObjectWithTag("JusticeMummy");
 			noheart = GameObject.FindGameObjectWithTag("NoHeartMummy");
@@ -147,7 +147,7 @@ public class SuicideMummy : MonoBehaviour
 					if(MainSpeakIndex == MainSpeak.Length-1){
 						talk = string.Empty;
 						MummyState = 1;
-						Speed = tmpSpeed;
+						Speed = startSpeed;
 						isSpeak = false;
 						player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 						player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezeRotationX;
@@ -173,7 +173,7 @@ public class SuicideMummy : MonoBehaviour
                 if(SpeakTime >= talkSpeed){
                     talk = string.Empty;
                     MummyState = 1;
-                    Speed = tmpSpeed;
+                    Speed = startSpeed;
                     SpeakTime = 0f;
                     isSpeak = false;
                 }
@@ -203,7 +203,7 @@ public class SuicideMummy : MonoBehaviour
                     }
                 }
                 if(MummyState == 3) {
-                    Speed = tmpSpeed;
+                    Speed = startSpeed;
                     // Setting TriggerState to 0 lets the companions follow the player again.
                     pState.TriggerState = 0;
                     if (wayPointIndex == wayPoint.Length-1){
@@ -232,7 +232,7 @@ public class SuicideMummy : MonoBehaviour
                 print(SpeakTime);
                 if(SpeakTime >= 3.0f){
                     anim.SetBool(isDeath, false);
-                    Speed = tmpSpeed;
+                    Speed = startSpeed;
                     MummyState = 3;
                     SpeakTime = 0f;
                 }
