@@ -26,8 +26,8 @@ public class IdiotMummy : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        LaughtSource = SetUpEngineAudioSource(Laught);
-        ScreemSource = SetUpEngineAudioSource(Screem);
+        LaughtSource = SetUpAudioSource(Laught);
+        ScreemSource = SetUpAudioSource(Screem);
     }
     // Use this for initialization
     private void Start()
@@ -152,7 +152,7 @@ public class IdiotMummy : MonoBehaviour
         }
     }
 
-    private AudioSource SetUpEngineAudioSource(AudioClip clip)
+    private AudioSource SetUpAudioSource(AudioClip clip)
     {
         //抽離出來的AudioSource,目標物放幾次聲音就要抽離幾次
         AudioSource source = gameObject.AddComponent<AudioSource>();

@@ -39,8 +39,8 @@ public class JusticeMummy : MonoBehaviour
     private Transform orgTran;
     private void Awake()
     {
-        LaughtSource = SetUpEngineAudioSource(Laught);
-        ScreemSource = SetUpEngineAudioSource(Screem);
+        LaughtSource = SetUpAudioSource(Laught);
+        ScreemSource = SetUpAudioSource(Screem);
     }
     // Use this for initialization
     private void Start()
@@ -200,7 +200,7 @@ public class JusticeMummy : MonoBehaviour
         }
     }
 
-    private AudioSource SetUpEngineAudioSource(AudioClip clip)
+    private AudioSource SetUpAudioSource(AudioClip clip)
     {
         //抽離出來的AudioSource,目標物放幾次聲音就要抽離幾次
         AudioSource source = gameObject.AddComponent<AudioSource>();

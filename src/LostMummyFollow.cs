@@ -31,8 +31,8 @@ public class LostMummyFollow : MonoBehaviour
     // Use this for initialization
     private void Awake()
     {
-        LaughtSource = SetUpEngineAudioSource(Laught);
-        ScreemSource = SetUpEngineAudioSource(Screem);
+        LaughtSource = SetUpAudioSource(Laught);
+        ScreemSource = SetUpAudioSource(Screem);
     }
     private void Start()
     {
@@ -183,7 +183,7 @@ public class LostMummyFollow : MonoBehaviour
             isGrounded = false;
         }
     }
-    private AudioSource SetUpEngineAudioSource(AudioClip clip)
+    private AudioSource SetUpAudioSource(AudioClip clip)
     {
         //抽離出來的AudioSource,目標物放幾次聲音就要抽離幾次
         AudioSource source = gameObject.AddComponent<AudioSource>();

@@ -28,8 +28,8 @@ public class NoHeartMummy : MonoBehaviour {
 	/// Both sources are created in Awake so they exist before any Animator call to Sound.
 	/// </summary>
 	void Awake(){
-		LaughtSource = SetUpEngineAudioSource(Laught);
-		ScreemSource = SetUpEngineAudioSource(Screem);
+		LaughtSource = SetUpAudioSource(Laught);
+		ScreemSource = SetUpAudioSource(Screem);
 	}
 
     void Start(){
@@ -122,7 +122,7 @@ public class NoHeartMummy : MonoBehaviour {
 		}
 	}
 
-	private AudioSource SetUpEngineAudioSource(AudioClip clip){
+	private AudioSource SetUpAudioSource(AudioClip clip){
 		AudioSource source = gameObject.AddComponent<AudioSource>();
 		source.clip = clip;
 		source.volume = 0.5f;

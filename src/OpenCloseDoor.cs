@@ -8,7 +8,7 @@ public class OpenCloseDoor : MonoBehaviour {
 	Animator ani;
 	public GameObject Door;
 	bool isOpen = false;
-	AudioSource ad;
+	AudioSource openSoundSource;
 	public AudioClip OpenSound;
 	bool sound;
 
@@ -16,7 +16,7 @@ public class OpenCloseDoor : MonoBehaviour {
 	/// The source is fully 3D, heard fully within 8 units and fading out by 15.
 	/// </summary>
 	void Awake(){
-		ad = SetUpEngineAudioSource(OpenSound);
+		openSoundSource = SetUpAudioSource(OpenSound);
 	}
 
 	void Start () {
@@ -33,7 +33,7 @@ public class OpenCloseDoor : MonoBehaviour {
 			// OnTriggerStay fires on every physics step, so the flag keeps the sound from
 			// restarting; leaving the trigger clears it for the next visit.
 			if(!sound){
-				ad.Play();
+				openSoundSource.Play();
 				sound = true;
 			}
 		}
@@ -46,7 +46,7 @@ public class OpenCloseDoor : MonoBehaviour {
 		}
 	}
 
-	private AudioSource SetUpEngineAudioSource(AudioClip clip){
+	private AudioSource SetUpAudioSource(AudioClip clip){
 		AudioSource source = gameObject.AddComponent<AudioSource>();
 		source.clip = clip;
 		source.volume = 0.5f;

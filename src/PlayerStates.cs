@@ -70,8 +70,8 @@ public class PlayerStates : MonoBehaviour {
         SChange = GetComponent<PlayerSceneChange>();
         // Both sources are added to the player at run time and are fully 3D between 8 and 15
         // units. The underwater loop plays at pitch 0.11, far slower and lower than its clip.
-        Splash = SetUpEngineAudioSource(WaterSplash, false, 1f);
-        UnderW = SetUpEngineAudioSource(UnderWater, true, 0.11f);
+        Splash = SetUpAudioSource(WaterSplash, false, 1f);
+        UnderW = SetUpAudioSource(UnderWater, true, 0.11f);
         if (GameObject.FindGameObjectWithTag("ZeroRoomBalls") == null)
         {
             ZeroRoomBall = GameObject.FindGameObjectWithTag("ZeroRoomBalls");
@@ -341,7 +341,7 @@ public class PlayerStates : MonoBehaviour {
         SceneManager.LoadSceneAsync("DieScene");
     }
 
-    AudioSource SetUpEngineAudioSource(AudioClip clip, bool isLoop, float pitch)
+    AudioSource SetUpAudioSource(AudioClip clip, bool isLoop, float pitch)
     {
         AudioSource source = gameObject.AddComponent<AudioSource>();
         source.clip = clip;

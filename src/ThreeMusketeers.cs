@@ -30,8 +30,8 @@ public class ThreeMusketeers : MonoBehaviour {
 
     private void Awake()
     {
-        LaughtSource = SetUpEngineAudioSource(Laught);
-        ScreemSource = SetUpEngineAudioSource(Screem);
+        LaughtSource = SetUpAudioSource(Laught);
+        ScreemSource = SetUpAudioSource(Screem);
 
     }
     // Use this for initialization
@@ -212,7 +212,7 @@ public class ThreeMusketeers : MonoBehaviour {
         }
     }
 
-    AudioSource SetUpEngineAudioSource(AudioClip clip)
+    AudioSource SetUpAudioSource(AudioClip clip)
     {
         // create the new audio source component on the game object and set up its properties
         AudioSource source = gameObject.AddComponent<AudioSource>();
