@@ -159,21 +159,21 @@ public class CourtRoom : MonoBehaviour
                 // for the trial.
                 if (MainSpeakIndex == 0)
                 {
-                    Vector3 temp = lights[8].transform.position;
-                    temp.y = 14.377f;
-                    player.transform.position = temp;
+                    Vector3 playerSpot = lights[8].transform.position;
+                    playerSpot.y = 14.377f;
+                    player.transform.position = playerSpot;
 
-                    Vector3 temp2 = lights[5].transform.position;
-                    temp2.y = 14.377f;
-                    Justice.transform.position = temp2;
+                    Vector3 justiceSpot = lights[5].transform.position;
+                    justiceSpot.y = 14.377f;
+                    Justice.transform.position = justiceSpot;
 
-                    Vector3 temp3 = lights[6].transform.position;
-                    temp3.y = 14.377f;
-                    NoHeart.transform.position = temp3;
+                    Vector3 noHeartSpot = lights[6].transform.position;
+                    noHeartSpot.y = 14.377f;
+                    NoHeart.transform.position = noHeartSpot;
 
-                    Vector3 temp4 = lights[7].transform.position;
-                    temp4.y = 14.377f;
-                    Idiot.transform.position = temp4;
+                    Vector3 idiotSpot = lights[7].transform.position;
+                    idiotSpot.y = 14.377f;
+                    Idiot.transform.position = idiotSpot;
 
                     //禁止移動尛
                     pState.Clues[7] = 1;

@@ -51,12 +51,12 @@ public class Pump : MonoBehaviour
 		isOnTop=false;
 		transform.position=Vector3.MoveTowards(transform.position,ButtonDownPos.position,1);
 
-		Vector3 tmpPos=transform.position;
+		Vector3 padHeight=transform.position;
 		// Only the height of the pad is kept, so the player is pushed straight up by 0.7 times
 		// that height.
-		tmpPos.x=0;
-		tmpPos.z=0;
-		player.transform.position+=tmpPos*0.7f;
+		padHeight.x=0;
+		padHeight.z=0;
+		player.transform.position+=padHeight*0.7f;
 
 		yield return StartCoroutine(waiting(0.2f));
 		transform.position=Vector3.MoveTowards(transform.position,StartPos,1);

@@ -10,14 +10,14 @@ public class TombLight : MonoBehaviour
 	void OnTriggerStay(Collider hit)
 	{
 		if(hit.tag=="Player")
-			foreach(GameObject tmp in lights)
-				tmp.GetComponent<Light>().enabled=true;
+			foreach(GameObject lightObject in lights)
+				lightObject.GetComponent<Light>().enabled=true;
 	}
 
 	void OnTriggerExit(Collider hit)
 	{
 		if(hit.tag=="Player")
-			foreach(GameObject tmp in lights)
-				tmp.GetComponent<Light>().enabled=false;
+			foreach(GameObject lightObject in lights)
+				lightObject.GetComponent<Light>().enabled=false;
 	}
 }
